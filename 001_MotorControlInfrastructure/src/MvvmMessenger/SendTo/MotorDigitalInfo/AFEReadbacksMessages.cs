@@ -1,0 +1,22 @@
+using GalaSoft.MvvmLight.Messaging;
+using MotorControl.Core.Interfaces.ModBus;
+using MotorControl.Core.MvvmMessages;
+using MotorControl.Infrastructure.MvvmMessenger.ReceiveIn.MotorDigitalInfo;
+
+namespace MotorControl.Infrastructure.MvvmMessenger.SendTo.MotorDigitalInfo
+{
+    /// <summary>
+    /// Passes the current register source to the AFE readbacks view to refresh its values.
+    /// </summary>
+    public class AFEReadbacksMessages : MessageTo
+    {
+        public AFEReadbacksMessages Fill(IModBusRegisters modBus)
+        {
+            Messenger.Default.Send(new MessageToAFEReadbacksControl()
+            {
+                ModBus = modBus
+            });
+            return this;
+        }
+    }
+}

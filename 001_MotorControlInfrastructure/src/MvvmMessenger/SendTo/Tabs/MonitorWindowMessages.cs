@@ -1,0 +1,22 @@
+using GalaSoft.MvvmLight.Messaging;
+using MotorControl.Core.Interfaces.ModBus;
+using MotorControl.Core.MvvmMessages.Tabs;
+using MotorControl.Infrastructure.MvvmMessenger.ReceiveIn.Tabs;
+
+namespace MotorControl.Infrastructure.MvvmMessenger.SendTo.Tabs
+{
+    /// <summary>
+    /// Fluent sender that passes the current register source to the monitor window view.
+    /// </summary>
+    public class MonitorWindowMessages : MessageTo
+    {
+        public MonitorWindowMessages Fill(IModBusRegisters modBus)
+        {
+            Messenger.Default.Send(new MessageToMonitorWindowControls()
+            { 
+                ModBus = modBus
+            });
+            return this;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+/*
+ * Code-behind for an empty Grid view; the only thing it does is load the XAML through
+ * InitializeComponent in its constructor.
+ */
+using System.Windows;
+using System.Windows.Controls;
+using EasyModbus;
+using MotorControl.Core.Utilities.Interface;
+using MotorControl.Commons.ViewModels.Base;
+using LiveCharts;
+using MotorControl.Core.Globals;
+
+
+
+namespace MotorControl.Commons.Views.Tabs.ERMonitorWindow
+{
+    /// <summary>
+    /// Interaction logic for ERMonitorWindowControl.xaml
+    /// </summary>
+    public partial class ERMonitorWindowControl : UserControl  
+    {
+        public ERMonitorWindowControl() 
+        {
+            InitializeComponent();
+        }
+    }
+}

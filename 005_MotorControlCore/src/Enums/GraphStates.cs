@@ -1,0 +1,11 @@
+namespace MotorControl.Core.Enums
+{
+    /// <summary>
+    /// Whether the live graph is updating.
+    /// </summary>
+    public enum GraphStates
+    {
+        Started,
+        Stopped
+    }
+}

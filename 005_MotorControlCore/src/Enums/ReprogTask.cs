@@ -1,0 +1,16 @@
+namespace MotorControl.Core.Enums
+{
+    /// <summary>
+    /// Values select which processor's firmware a reprogramming pass targets; None means no target
+    /// is chosen.
+    /// </summary>
+    public enum ReprogTask
+    {
+        None,
+        Kern,
+        INV,
+        CIM,
+        FSF,
+        AFE
+    }
+}

@@ -1,0 +1,16 @@
+using MotorControl.Core.Interfaces.ModBus;
+
+namespace MotorControl.Core.MvvmMessages
+{
+    /// <summary>
+    /// The message to the AnalogDigitalConfig control
+    /// </summary>
+    public class MessageToAnalogDigitalConfigControl: MotorState
+    {
+        /// <summary>
+        /// Gets or sets modbus instance
+        /// </summary>
+        /// <value>IModBusRegisters instance</value>
+        public IModBusRegisters? ModBus { get; set; }
+    }
+}

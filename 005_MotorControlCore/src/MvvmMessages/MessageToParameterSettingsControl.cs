@@ -1,0 +1,17 @@
+using MotorControl.Core.Interfaces.ModBus;
+using MotorControl.Core.Models;
+
+namespace MotorControl.Core.MvvmMessages
+{
+    /// <summary>
+    /// The message to the parameter settings control
+    /// </summary>
+    public class MessageToParameterSettingsControl: MotorState
+    {
+        /// <summary>
+        /// Gets or sets modbus instance
+        /// </summary>
+        /// <value>IModBusRegisters instance</value>
+        public IModBusRegisters? ModBus { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+/*
+ * No data travels with this message; its type is the whole content.
+ */
+namespace MotorControl.Core.MvvmMessages.Tabs
+{
+    public class MessageToFirmwareUpdateControl_HideAFEInf
+    {
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * Carries one new version string, which stays null unless the sender sets it.
+ */
+namespace MotorControl.Core.MvvmMessages.Tabs
+{
+    public class MessageToFirmwareUpdateControl_UpdateNewINVVersion
+    {
+        public string NewINVVersion { get; set; }
+    }
+}
