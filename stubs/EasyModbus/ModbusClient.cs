@@ -1,0 +1,1 @@
+namespace EasyModbus { public class ModbusClient { } }

@@ -1,0 +1,1 @@
+namespace MotorEmulator { static class Program { static void Main() { } } }
