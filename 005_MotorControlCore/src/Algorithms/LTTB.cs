@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LiveCharts;
-using LiveCharts.Helpers;
 using MotorControl.Core.Models;
 
 namespace MotorControl.Core.Algorithms

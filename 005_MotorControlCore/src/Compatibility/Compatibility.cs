@@ -59,5 +59,22 @@ namespace MotorControl.Core.Compatibility
         return true;
       }
     }
+
+    /// <summary>
+    /// The same version test without a hardware ID: a non-zero build counts as the next minor
+    /// version from the fail-over version onward, then the version must reach the required one.
+    /// </summary>
+    public static bool CheckCIMCompatibility(this int CIMMajor, int CIMMinor, int majorComp, int minorComp, int build)
+    {
+      if (CIMMajor > Globals.Globals.FailOverAddedCIMMajor ||
+        CIMMajor == Globals.Globals.FailOverAddedCIMMajor && CIMMinor >= Globals.Globals.FailOverAddedCIMMinor)
+      {
+        if (build > 0)
+        {
+          CIMMinor += 1;
+        }
+      }
+      return CIMMajor > majorComp || CIMMajor == majorComp && CIMMinor >= minorComp;
+    }
   }
 }

@@ -8,6 +8,10 @@ namespace MotorControl.Core.Enums
         Connected,
         Connecting,
         Disconnecting,
-        Disconnected
+        Disconnected,
+        ConnectFailed,
+
+        // The start state, so that the first connect press moves on to Connecting.
+        Default = Disconnected
     }
 }

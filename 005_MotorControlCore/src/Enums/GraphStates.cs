@@ -6,6 +6,8 @@ namespace MotorControl.Core.Enums
     public enum GraphStates
     {
         Started,
-        Stopped
+        Stopped,
+        START = Started,
+        STOP = Stopped
     }
 }

@@ -9,6 +9,8 @@ namespace MotorControl.Core.Enums
         STATUS_READ_FAILED,
         STATUS_SUCCESS,
         STATUS_NONE,
+        ReadSuccess = STATUS_SUCCESS,
+        ReadFailed = STATUS_READ_FAILED,
     }
 
 }

@@ -10,6 +10,16 @@ namespace MotorControl.Core.Enums
         BaudRate,
         Parity,
         StopBits,
-        UnitIdentifier
+        UnitIdentifier,
+        Null,
+
+        // Other names the callers use for the members above; declared after them so that
+        // ToString() still gives the original name.
+        ETH = TCP,
+        Tcp = TCP,
+        RTU = Serial,
+        ModBus = Serial,
+        SerialBaudRate = BaudRate,
+        SerialParity = Parity
     }
 }

@@ -6,6 +6,12 @@ namespace MotorControl.Core.Enums
     public enum ReadStatus
     {
         ReadReady,
-        Reading
+        Reading,
+        Undefined,
+
+        // Aliases of ReadReady: the start state, and the states sent once a read is over.
+        Default = ReadReady,
+        NotReading = ReadReady,
+        Read = ReadReady
     }
 }

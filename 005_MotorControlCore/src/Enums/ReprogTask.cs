@@ -11,6 +11,11 @@ namespace MotorControl.Core.Enums
         INV,
         CIM,
         FSF,
-        AFE
+        AFE,
+
+        // Stage names of the firmware update child: kernel, inverter and CIM images.
+        Update = Kern,
+        Verify = INV,
+        Upload = CIM
     }
 }

@@ -6,6 +6,8 @@ namespace MotorControl.Core.Enums
     public enum Rotation
     {
         CCW,
-        CW
+        CW,
+        FORWARD = CCW,
+        REVERSE = CW
     }
 }

@@ -6,6 +6,7 @@ namespace MotorControl.Core.Enums
     public enum SpeedUserBoundary
     {
         SpeedUserMin,
-        SpeedUserMax
+        SpeedUserMax,
+        Min = SpeedUserMin
     }
 }

@@ -47,7 +47,7 @@ namespace MotorControl.Core.Extensions
       }
     }
 
-    public static MotorRunStatus Get(bool isMotorRunning)
+    public static MotorRunStatus Get(this bool isMotorRunning)
     {
       if (isMotorRunning)
       {

@@ -34,6 +34,10 @@ namespace MotorControl.Core.Globals
         /// </summary>
         public static int GEN2CIMHardwareID = 0;
         public static int GEN4CIMHardwareID = 1;
+        /// <summary>
+        /// The GEN4 CIM ID under the shorter name some callers compare with.
+        /// </summary>
+        public static int GEN4CIMHardware => GEN4CIMHardwareID;
         public static int GEN4CIM15HPHardwareID = 2;
         /// <summary>
         /// The three AFE IDs share the value 5, so a comparison by this ID alone cannot tell them

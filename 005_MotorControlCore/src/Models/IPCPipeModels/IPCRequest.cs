@@ -14,7 +14,16 @@ namespace MotorControl.Core.Models.IPCPipeModels
         ConnectionState,
         Message,
         Progress,
-        Completed
+        Completed,
+
+        // Names used by the parent side; the value crosses the pipe as a number.
+        SendConnectionStatus = ConnectionState,
+        UpdateConnectionStatus = ConnectionState,
+        SendMessage = Message,
+        SendProgress = Progress,
+        UpdateProgress = Progress,
+        SendUploadingCompleted = Completed,
+        UpdateCompleted = Completed
     };
 
     /// <summary>
@@ -24,6 +33,9 @@ namespace MotorControl.Core.Models.IPCPipeModels
     {
         Connect,
         Upload,
-        Cancel
+        Cancel,
+        ConnectToMotorHost = Connect,
+        Update = Upload,
+        Quit = Cancel
     };
 }

@@ -11,6 +11,6 @@ namespace MotorControl.Core.MvvmMessages.MainWindow
         /// Gets or sets model
         /// </summary>
         /// <value>EngineeringRestricted model</value>
-        public EngineeringRestricted Model { get; set; }
+        public MotorControl.Core.Models.EngineeringRestricted Model { get; set; }
     }
 }

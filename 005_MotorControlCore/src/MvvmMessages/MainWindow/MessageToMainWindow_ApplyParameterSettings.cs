@@ -11,6 +11,6 @@ namespace MotorControl.Core.MvvmMessages.MainWindow
         /// Gets or sets the model
         /// </summary>
         /// <value>ParameterSettings model</value>
-        public ParameterSettings Model { get; set; }
+        public MotorControl.Core.Models.ParameterSettings Model { get; set; }
     }
 }
