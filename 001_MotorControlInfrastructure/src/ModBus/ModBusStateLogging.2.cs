@@ -13,7 +13,7 @@ using Serilog;
 
 namespace MotorControl.Infrastructure.ModBus
 {
-	public class ModBusStateLogging
+	public partial class ModBusStateLogging
 	{
 		private bool _switchToNewLogFile;
 		private DateTime _loggerStart;
@@ -54,154 +54,6 @@ namespace MotorControl.Infrastructure.ModBus
 				}
 			}
 			return (result);
-		}
-		public void Log(IModBusRegisters modBus, string lineFormatGEN2, string lineFormatGEN4)
-		{
-			// Unix time in seconds, with milliseconds as the fraction.
-			var unixTimestamp = DateTimeOffset.Now.ToUnixTimeMilliseconds() / 1000.0;
-			DateTime timeStamp = DateTime.Now;
-			// Always uses the zone's standard name, even while daylight time is in effect.
-			var Timestamp = timeStamp.ToString() + " " + Abbreviation(TimeZone.CurrentTimeZone.StandardName.ToString());
- 
-        string TestPointSerialNumber;
- 
-        if (Compatibility.CheckCIMCompatibility(modBus.HardwareIDCIM, modBus.DeviceFWVersionCimMajor, modBus.DeviceFWVersionCimMinor, modBus.DeviceFWVersionCimBuild, Globals.Gen4CIMMajor, Globals.Gen4CIMMinor, Globals.Gen41AFECIMMajor, Globals.Gen41AFECIMMinor))
-        {
-            // If any part of the serial reads "INVALID", the whole serial becomes "INVALID"
-            // instead of a partial concatenation.
-            if (modBus.DeviceGEN4SerialNumber1 == "INVALID" ||
-                modBus.DeviceGEN4SerialNumber2 == "INVALID" ||
-                modBus.DeviceGEN4SerialNumber3 == "INVALID" ||
-                modBus.DeviceGEN4SerialNumber4 == "INVALID" ||
-                modBus.DeviceGEN4SerialNumber5 == "INVALID" ||
-                modBus.DeviceGEN4SerialNumber6 == "INVALID" ||
-                modBus.DeviceGEN4SerialNumber7 == "INVALID")
-            {
-                TestPointSerialNumber = "INVALID";
-            }
-            else
-            {
-                TestPointSerialNumber = modBus.DeviceGEN4SerialNumber1 + modBus.DeviceGEN4SerialNumber2 + modBus.DeviceGEN4SerialNumber3 + modBus.DeviceGEN4SerialNumber4 + modBus.DeviceGEN4SerialNumber5 + modBus.DeviceGEN4SerialNumber6 + modBus.DeviceGEN4SerialNumber7;
-            }
-        }
-        else
-        {
-            if (modBus.DeviceGEN2SerialNumber1 == "INVALID" ||
-                modBus.DeviceGEN2SerialNumber2 == "INVALID" ||
-                modBus.DeviceGEN2SerialNumber3 == "INVALID" ||
-                modBus.DeviceGEN2SerialNumber4 == "INVALID")
-            {
-                TestPointSerialNumber = "INVALID";
-            }
-            else
-            {
-                TestPointSerialNumber = modBus.DeviceGEN2SerialNumber1 + modBus.DeviceGEN2SerialNumber2 + modBus.DeviceGEN2SerialNumber3 + modBus.DeviceGEN2SerialNumber4;
-            }
-        }
-			// Called before the line is logged, so a rotation writes the header before this data
-			// row.
-			SwitchToNewLogFileIfNeed("Log", TestPointSerialNumber, timeStamp, modBus.HardwareIDCIM);
-   
-        var FaultWord = modBus.FaultBits;
-        if (modBus.ParametersUpdate == 0 && Compatibility.CheckCIMCompatibility(modBus.HardwareIDCIM, modBus.DeviceFWVersionCimMajor, modBus.DeviceFWVersionCimMinor, modBus.DeviceFWVersionCimBuild, Globals.ERReg1AddedCIMMajor, Globals.ERReg1AddedCIMMinor, Globals.Gen41AFECIMMajor, Globals.Gen41AFECIMMinor))
-        {
-            // Adds bit 16, above the 16-bit fault register, so the decoder can report "parameters
-            // not updated" as a fault. Only firmware that passes the ERReg1 check gets this.
-            FaultWord = FaultWord + 0x10000;
-        }
-        // Treats the word as active when ParametersUpdate is 0 even with no real faults, so the
-        // added bit 16 still decodes.
-        var ActiveFaults = _decoder.DecodeFaults(FaultWord, (modBus.HasActiveFaults|(modBus.ParametersUpdate == 0)), modBus.HardwareIDCIM, modBus.DeviceFWVersionCimMajor, modBus.DeviceFWVersionCimMinor, modBus.DeviceFWVersionCimBuild);
-        string ActiveFaultsString = string.Join("-", ActiveFaults);
-			var ActiveGateDriveFaults = _decoder.DecodeGateDriveFaults(modBus.GateDriveFaultBits, modBus.HasActiveFaults, modBus.HardwareIDCIM, modBus.DeviceFWVersionCimMajor, modBus.DeviceFWVersionCimMinor, modBus.DeviceFWVersionCimBuild);
-			string ActiveGateDriveFaultsString = string.Join("-", ActiveGateDriveFaults);  
-			var ActiveOverTempFaults = _decoder.DecodeOverTempFaults(modBus.OverTempFaultBits, modBus.HasActiveFaults, modBus.HardwareIDCIM, modBus.DeviceFWVersionCimMajor, modBus.DeviceFWVersionCimMinor, modBus.DeviceFWVersionCimBuild);
-			string ActiveOverTempFaultsString = string.Join("-", ActiveOverTempFaults);  
-			var ActiveCommIOFaults = _decoder.DecodeCommIOFaults(modBus.CommIOFaultBits, modBus.HasActiveFaults, modBus.HardwareIDCIM, modBus.DeviceFWVersionCimMajor, modBus.DeviceFWVersionCimMinor, modBus.DeviceFWVersionCimBuild);
-			string ActiveCommIOFaultsString = string.Join("-", ActiveCommIOFaults);  
-			// The boolean becomes 0 or 1 and indexes a two-entry table.
-			var MotorStateString = Globals.MotorEnable[Convert.ToInt32(modBus.MotorRunEnable)];
-			var MotorStateReadbackString = Globals.MotorEnable[Convert.ToInt32(modBus.MotorEnableReadback)];
-			var DI1ValueString = Globals.DigitalSignal[Convert.ToInt32(modBus.DI1Value)];
-			var DI2ValueString = Globals.DigitalSignal[Convert.ToInt32(modBus.DI2Value)];
-			var DI3ValueString = Globals.DigitalSignal[Convert.ToInt32(modBus.DI3Value)];
-			var DI4ValueString = Globals.DigitalSignal[Convert.ToInt32(modBus.DI4Value)];
-			var DO1ValueString = Globals.DigitalSignal[Convert.ToInt32(modBus.DO1Value)];
-			var DO2ValueString = Globals.DigitalSignal[Convert.ToInt32(modBus.DO2Value)];
-			// GEN4-family hardware uses a format with extra columns. The argument order must match
-			// each format's placeholder order exactly.
-			if ((modBus.HardwareIDCIM == Globals.GEN4CIMHardwareID) || (modBus.HardwareIDCIM == Globals.GEN4CIM15HPHardwareID) || (modBus.HardwareIDCIM == Globals.AFECIMHardwareID))
-        {
-                Logger.Information(string.Format(
-                lineFormatGEN4,
-                unixTimestamp.ToString(),
-                Timestamp.ToString(),
-            ActiveFaultsString,
-            ActiveGateDriveFaultsString,
-            ActiveOverTempFaultsString,
-            ActiveCommIOFaultsString,
-            modBus.MotorTorque.ToString("f2"),
-            modBus.InputCurrent.ToString("f2"),
-            modBus.InputVoltage.ToString("f1"),
-            modBus.PowerOutput.ToString(),
-            modBus.BusVoltage.ToString("f1"),
-            modBus.StatorCurrent.ToString("f2"),
-            modBus.Temperature2,
-            modBus.Temperature3,
-            modBus.Temperature4,
-            modBus.Temperature5,
-            modBus.Temperature7,
-            modBus.Temperature14,
-            MotorStateString,
-            MotorStateReadbackString,
-            modBus.MotorDirection,
-            modBus.MotorDirectionReadback,
-            modBus.MotorSpeedSetting,
-            modBus.MotorSpeedReadback,
-            modBus.AI1Value.ToString("f1"),
-            modBus.AO1Value.ToString("f1"),
-            DI1ValueString,
-            DI2ValueString,
-            DI3ValueString,
-            DI4ValueString,
-            DO1ValueString,
-            DO2ValueString
-            ));
-            }
-        else
-        {
-            Logger.Information(string.Format(
-                lineFormatGEN2,
-            unixTimestamp.ToString(),
-            Timestamp.ToString(),
-            ActiveFaultsString,
-            ActiveGateDriveFaultsString,
-            ActiveOverTempFaultsString,
-            ActiveCommIOFaultsString,
-            modBus.MotorTorque.ToString("f2"),
-            modBus.PowerOutput.ToString(),
-            modBus.BusVoltage.ToString("f1"),
-            modBus.StatorCurrent.ToString("f2"),
-            modBus.Temperature1,
-            modBus.Temperature5,
-            modBus.Temperature6,
-            modBus.Temperature14,
-            MotorStateString,
-            MotorStateReadbackString,
-            modBus.MotorDirection,
-            modBus.MotorDirectionReadback,
-            modBus.MotorSpeedSetting,
-            modBus.MotorSpeedReadback,
-            modBus.AI1Value.ToString("f1"),
-            modBus.AO1Value.ToString("f1"),
-            DI1ValueString,
-            DI2ValueString,
-            DI3ValueString,
-            DI4ValueString,
-            DO1ValueString,
-            DO2ValueString
-            ));
-        }
 		}
 		/// <summary>
 		/// Save charted data in a CSV file
@@ -1938,7 +1790,7 @@ namespace MotorControl.Infrastructure.ModBus
 				modBus.CrcData1.ToString(),
 				"8907",
 				"CRC Data 2",
-				modBus.CrcData1.ToString(),
+				modBus.CrcData2.ToString(),
                 EmptyString,
                 EmptyString,
                 EmptyString,

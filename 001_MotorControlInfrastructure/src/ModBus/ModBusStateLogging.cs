@@ -27,84 +27,8 @@ namespace MotorControl.Infrastructure.ModBus
     /// through. Because SaveChart replaces Logger, a chart instance and a telemetry instance should
     /// not be mixed without knowing which logger is active.
     /// </summary>
-    public class ModBusStateLogging
+    public partial class ModBusStateLogging
     {
-        /// <summary>
-        /// Set by New so that the very next Log or SaveChart call opens a fresh file whatever the
-        /// elapsed time; cleared as soon as that switch happens.
-        /// </summary>
-        private bool _switchToNewLogFile;
-        /// <summary>
-        /// Time stamp of the entry that opened the current file. It stays at DateTime.MinValue
-        /// until the first switch, so the first duration check on a fresh instance always sees a
-        /// huge elapsed time and switches.
-        /// </summary>
-        private DateTime _loggerStart;
-        /// <summary>
-        /// Folder that rolling file names are appended to. Only New, NewState and NewChart set it,
-        /// and each ignores a null or empty path, so the last non-empty folder is kept.
-        /// </summary>
-        private string _filePath;
-
-        /// <summary>
-        /// Turns the fault, gate drive, over-temperature and comm/IO bit words into named entries.
-        /// Log and SaveStateFile both use it with the same arguments, so a log line and a state
-        /// file agree on fault text for the same reading.
-        /// </summary>
-        private readonly FaultWarningDecoder _decoder;
-        private readonly FaultWarningDecoder _decoderState;
-
-        /// <summary>
-        /// Header lines written as the first entry of each new rolling file; SwitchToNewLogFile
-        /// picks the GEN4 one only when the hardware id passed in equals Globals.GEN4CIMHardware.
-        /// </summary>
-        public string FileHeaderGEN2 { get; set; }
-        public string FileHeaderGEN4 { get; set; }
-        public uint Duration { get; set; } // Hour(s)
-        /// <summary>
-        /// Logger every entry is written through. SwitchToNewLogFile and SaveChart both reassign
-        /// it, so it always holds whatever file context was attached last.
-        /// </summary>
-        public ILogger Logger { get; set; }
-
-        /// <summary>
-        /// Both headers may be left null. The decoder is created here once and reused for every
-        /// reading.
-        /// </summary>
-        public ModBusStateLogging(uint duration, ILogger logger, string fileHeaderGEN2 = null, string fileHeaderGEN4 = null)
-        {
-            _decoder = new FaultWarningDecoder();
-            FileHeaderGEN2 = fileHeaderGEN2;
-            FileHeaderGEN4 = fileHeaderGEN4;
-            Duration = duration;
-            Logger = logger;
-        }
-
-        /// <summary>
-        /// Builds a short tag from a multi-word name by keeping the first character and every
-        /// character that follows a space, tab or newline. For example "Eastern Standard Time"
-        /// gives "EST". With two spaces in a row the second space is itself kept, so "A  B" gives
-        /// "A B". The input must be non-empty, because index 0 is read before any check.
-        /// </summary>
-        public static string Abbreviation(string inputstr)
-        {
-            string result = "";
-            int i = 0;
-            // Taken unconditionally, so a name that starts with a space still contributes that
-            // space as its first character.
-            result += inputstr[0];
-            for (i = 0; i < inputstr.Length - 1; i++)
-            {
-                // The loop stops one short of the end so that reading i + 1 never runs past the
-                // string. A trailing whitespace character therefore adds nothing.
-                if (inputstr[i] == ' ' || inputstr[i] == '\t' || inputstr[i] == '\n')
-                {
-                    result += inputstr[i + 1];
-                }
-            }
-            return result;
-        }
-
         /// <summary>
         /// Writes one telemetry row to the rolling log. It builds the serial number, lets
         /// SwitchToNewLogFileIfNeed start a file if one is due, decodes the four fault words into
@@ -184,25 +108,25 @@ namespace MotorControl.Infrastructure.ModBus
             // Since == binds tighter than |, the flag passed is HasActiveFaults |
             // (ParametersUpdate == 0). A pending parameter update therefore makes the decoder
             // treat the main fault word as active even when no fault is flagged.
-            IEnumerable<string> faults = _decoder.DecodeFaults(faultBits, modBus.HasActiveFaults | modBus.ParametersUpdate == 0, modBus.DeviceFWVersionInvMajor,
-                modBus.DeviceFWVersionInvMinor, modBus.DeviceFWVersionInvBuild);
+            IEnumerable<string> faults = _decoder.DecodeFaults(faultBits, modBus.HasActiveFaults | modBus.ParametersUpdate == 0, modBus.HardwareIDCIM, modBus.DeviceFWVersionCimMajor,
+                modBus.DeviceFWVersionCimMinor, modBus.DeviceFWVersionCimBuild);
 
             // A single cell holds all names joined by dashes, which keeps commas out of the CSV
             // row. An empty result from the decoder gives an empty string.
             faultsText = string.Join("-", faults);
 
-            IEnumerable<string> gateDriveFaults = _decoder.DecodeGateDriveFaults(modBus.GateDriveFaultBits, modBus.HasActiveFaults, modBus.DeviceFWVersionInvMajor,
-            modBus.DeviceFWVersionInvMinor, modBus.DeviceFWVersionInvBuild);
+            IEnumerable<string> gateDriveFaults = _decoder.DecodeGateDriveFaults(modBus.GateDriveFaultBits, modBus.HasActiveFaults, modBus.HardwareIDCIM, modBus.DeviceFWVersionCimMajor,
+            modBus.DeviceFWVersionCimMinor, modBus.DeviceFWVersionCimBuild);
 
             gateDriveFaultText = string.Join("-", gateDriveFaults);
 
-            IEnumerable<string> overTempFaults = _decoder.DecodeOverTempFaults(modBus.OverTempFaultBits, modBus.HasActiveFaults, modBus.DeviceFWVersionInvMajor,
-            modBus.DeviceFWVersionInvMinor, modBus.DeviceFWVersionInvBuild);
+            IEnumerable<string> overTempFaults = _decoder.DecodeOverTempFaults(modBus.OverTempFaultBits, modBus.HasActiveFaults, modBus.HardwareIDCIM, modBus.DeviceFWVersionCimMajor,
+            modBus.DeviceFWVersionCimMinor, modBus.DeviceFWVersionCimBuild);
 
             overtempFaultText = string.Join("-", overTempFaults);
 
-            IEnumerable<string> commIOFaults = _decoder.DecodeCommIOFaults(modBus.CommIOFaultBits, modBus.HasActiveFaults, modBus.DeviceFWVersionInvMajor,
-            modBus.DeviceFWVersionInvMinor, modBus.DeviceFWVersionInvBuild);
+            IEnumerable<string> commIOFaults = _decoder.DecodeCommIOFaults(modBus.CommIOFaultBits, modBus.HasActiveFaults, modBus.HardwareIDCIM, modBus.DeviceFWVersionCimMajor,
+            modBus.DeviceFWVersionCimMinor, modBus.DeviceFWVersionCimBuild);
 
             commIOFaultText = string.Join("-", commIOFaults);
 
@@ -285,7 +209,7 @@ namespace MotorControl.Infrastructure.ModBus
             // The column layout follows the hardware id, not the firmware check used for the
             // serial, so a device can have a Gen4-style serial yet a GEN2 row layout if the two
             // disagree.
-            if (modBus.HardwareIDCIM == Globals.GEN4CIMHardware)
+            if ((modBus.HardwareIDCIM == Globals.GEN4CIMHardwareID) || (modBus.HardwareIDCIM == Globals.GEN4CIM15HPHardwareID) || (modBus.HardwareIDCIM == Globals.AFECIMHardwareID))
             {
                 // With Internal_Use set, the GEN4 row passes 30 arguments, {0} to {29}: the times,
                 // the four fault texts, torque, power, bus voltage, current, six temperatures,
@@ -362,11 +286,10 @@ namespace MotorControl.Infrastructure.ModBus
 
                 if(Globals.Internal_Use)
                 {
-                    // Internal format uses eight placeholders, {0} to {7}, in the order torque,
-                    // power, DC voltage, current, speed and temperature after the two times, which
-                    // is not the order of the method's parameters.
-                    Logger.Information(string.Format(lineChartFormat, UnixTime.ToString(), time.ToString(), _torque[i].ToString(), _powerOutput[i].ToString(), _dcVoltage[i].ToString(),
-                             _statorCurrent[i].ToString(), _speed[i].ToString(), _statorTemperature[i].ToString()));
+                    // Internal format uses eight placeholders, {0} to {7}, in the header's order
+                    // power, torque, speed, temperature, DC voltage and current after the two times.
+                    Logger.Information(string.Format(lineChartFormat, UnixTime.ToString(), time.ToString(), _powerOutput[i].ToString(), _torque[i].ToString(), _speed[i].ToString(),
+                             _statorTemperature[i].ToString(), _dcVoltage[i].ToString(), _statorCurrent[i].ToString()));
                 }
                 else
                 {
@@ -453,9 +376,9 @@ namespace MotorControl.Infrastructure.ModBus
                 CIMVersion = $"{modBus.DeviceFWVersionCimMajor}.{modBus.DeviceFWVersionCimMinor}";
             }
 
-            // Version of the WPF application's resource assembly, so the file records which build
-            // of this program produced it.
-            AppVersion = System.Windows.Application.ResourceAssembly.GetName().Version.ToString();
+            // Version of the program's entry assembly (what WPF's Application.ResourceAssembly
+            // returns unless set), so the file records which build of this program produced it.
+            AppVersion = System.Reflection.Assembly.GetEntryAssembly().GetName().Version.ToString();
 
             // Same adjustment as in Log, so the Fault Word row in the state file decodes
             // identically to the log line for the same registers.
@@ -466,23 +389,23 @@ namespace MotorControl.Infrastructure.ModBus
                 faultBits += 0x10000;
             }
 
-            IEnumerable<string> faults = _decoder.DecodeFaults(faultBits, modBus.HasActiveFaults | modBus.ParametersUpdate == 0, modBus.DeviceFWVersionInvMajor,
-                modBus.DeviceFWVersionInvMinor, modBus.DeviceFWVersionInvBuild);
+            IEnumerable<string> faults = _decoder.DecodeFaults(faultBits, modBus.HasActiveFaults | modBus.ParametersUpdate == 0, modBus.HardwareIDCIM, modBus.DeviceFWVersionCimMajor,
+                modBus.DeviceFWVersionCimMinor, modBus.DeviceFWVersionCimBuild);
 
             string faultsText = string.Join("-", faults);
 
-            IEnumerable<string> gateDriveFaults = _decoder.DecodeGateDriveFaults(modBus.GateDriveFaultBits, modBus.HasActiveFaults, modBus.DeviceFWVersionInvMajor,
-            modBus.DeviceFWVersionInvMinor, modBus.DeviceFWVersionInvBuild);
+            IEnumerable<string> gateDriveFaults = _decoder.DecodeGateDriveFaults(modBus.GateDriveFaultBits, modBus.HasActiveFaults, modBus.HardwareIDCIM, modBus.DeviceFWVersionCimMajor,
+            modBus.DeviceFWVersionCimMinor, modBus.DeviceFWVersionCimBuild);
 
             string gateDriveFaultText = string.Join("-", gateDriveFaults);
 
-            IEnumerable<string> overTempFaults = _decoder.DecodeOverTempFaults(modBus.OverTempFaultBits, modBus.HasActiveFaults, modBus.DeviceFWVersionInvMajor,
-            modBus.DeviceFWVersionInvMinor, modBus.DeviceFWVersionInvBuild);
+            IEnumerable<string> overTempFaults = _decoder.DecodeOverTempFaults(modBus.OverTempFaultBits, modBus.HasActiveFaults, modBus.HardwareIDCIM, modBus.DeviceFWVersionCimMajor,
+            modBus.DeviceFWVersionCimMinor, modBus.DeviceFWVersionCimBuild);
 
             string overtempFaultText = string.Join("-", overTempFaults);
 
-            IEnumerable<string> commIOFaults = _decoder.DecodeCommIOFaults(modBus.CommIOFaultBits, modBus.HasActiveFaults, modBus.DeviceFWVersionInvMajor,
-            modBus.DeviceFWVersionInvMinor, modBus.DeviceFWVersionInvBuild);
+            IEnumerable<string> commIOFaults = _decoder.DecodeCommIOFaults(modBus.CommIOFaultBits, modBus.HasActiveFaults, modBus.HardwareIDCIM, modBus.DeviceFWVersionCimMajor,
+            modBus.DeviceFWVersionCimMinor, modBus.DeviceFWVersionCimBuild);
 
             string commIOFaultText = string.Join("-", commIOFaults);
 
@@ -1436,7 +1359,7 @@ namespace MotorControl.Infrastructure.ModBus
                     "8904", "CRC Inverter", modBus.CrcInv.ToString(),
                     "8905", "CRC CIM", modBus.CrcCim.ToString(),
                     "8906", "CRC Data 1", modBus.CrcData1.ToString(),
-                    "8907", "CRC Data 2", modBus.CrcData1.ToString(), tab, tab, tab, tab,
+                    "8907", "CRC Data 2", modBus.CrcData2.ToString(), tab, tab, tab, tab,
                     /*Monitor-Performance*/
                     "Monitor - Performance", tab,
                     "3203", "Input Power - AC mains", modBus.PowerInput.ToString(),
@@ -1501,152 +1424,6 @@ namespace MotorControl.Infrastructure.ModBus
 
             // Write all records to the csv file
             System.IO.File.WriteAllLines(name, newLines);
-        }
-
-        /********** Write line format for csv *************************/
-        public string LineFormatState(string[] Header)
-        {
-            // Builds a format string with two placeholders per line for a header of the given
-            // length. For example length 6 gives "{0}, {1}", then "\n {2}, {3}" and "\n {4}, {5}".
-            // An odd final entry gets no placeholder, and a length of 1 still gives "{0}, {1}".
-            if (Header.Length == 0) { return ""; }
-            string lineFormat = "{0}, {1}";
-
-            for (int i = 1; i < Header.Length / 2; i++)
-            {
-                lineFormat = lineFormat + "\n {" + (2 * i).ToString() + "}, {" + (2 * i + 1).ToString() + "}";
-            }
-            return lineFormat;
-        }
-
-        /// <summary>
-        /// Left-pads a string with zeros to the given width. For example "45" with width 5 becomes
-        /// "   45" and then "00045". A null or already wide enough string comes back unchanged.
-        /// Because all spaces are replaced, any space inside the input also becomes a zero.
-        /// </summary>
-        public static string PadZeroes(string s, int width)
-        {
-            // Return the string as is if it's null or long enough
-            if (s == null || width <= s.Length)
-            {
-                return s;
-            }
-
-            // Pad the text out with spaces on the left and then replace
-            // all space with 0
-            return s.PadLeft(width).Replace(" ", "0");
-        }
-
-        /// <summary>
-        /// Arms a switch so that the next Log or SaveChart call opens a fresh file at once,
-        /// whatever the elapsed time. An empty path keeps the previous folder.
-        /// </summary>
-        public void New(string path)
-        {
-            if (!string.IsNullOrEmpty(path))
-            {
-                _filePath = path;
-            }            
-
-            // Will switch to new log file when it will get first log data
-            _switchToNewLogFile = true;
-        }
-
-        /// <summary>
-        /// Leaves the current file in place until Duration runs out. On an instance that has never
-        /// switched, _loggerStart is still DateTime.MinValue, so the first entry still opens a
-        /// file.
-        /// </summary>
-        public void NewState(string path)
-        {
-            if (!string.IsNullOrEmpty(path))
-            {
-                _filePath = path;
-            }
-
-            // Keep current log file on first log data
-            _switchToNewLogFile = false;
-        }
-
-        /// <summary>
-        /// Same effect as NewState: only the folder changes, and any pending forced switch from New
-        /// is cancelled.
-        /// </summary>
-        public void NewChart(string path)
-        {
-            if (!string.IsNullOrEmpty(path))
-            {
-                _filePath = path;
-            }
-
-            // Keep current log file on first log data
-            _switchToNewLogFile = false;
-        }
-
-        /// <summary>
-        /// Decides, before each entry, whether a new file must begin: at once when New armed the
-        /// flag, otherwise once Duration hours have passed since _loggerStart. For example, with
-        /// Duration 4 and a file opened at 08:00, an entry at 12:00 gives exactly 4.0 hours and
-        /// triggers a switch. With Duration 0, every call switches.
-        /// </summary>
-        private void SwitchToNewLogFileIfNeed(string logType, string SerialNumber, DateTime timeStamp, int HardwareIDCIM)
-        {
-            // On first log entry switch to new log file
-            if (_switchToNewLogFile)
-            {
-                SwitchToNewLogFile(logType, SerialNumber, timeStamp, HardwareIDCIM);
-                // Cleared only after the switch, so a failure inside SwitchToNewLogFile leaves the
-                // flag set and the next call tries again.
-                _switchToNewLogFile = false;
-                return;
-            }
-
-            // If current log file duration in hours reached predefined duration, switch to new log file
-            if ((timeStamp - _loggerStart).TotalHours >= Duration)
-            {
-                // The time-based switch uses the same time stamp the entry will carry, so the new
-                // file's name and start time match its first row.
-                SwitchToNewLogFile(logType, SerialNumber, timeStamp, HardwareIDCIM);
-            }
-        }
-
-        /// <summary>
-        /// Starts a new file context named &lt;logType&gt;_&lt;serial&gt;_&lt;time
-        /// stamp&gt;_&lt;zone&gt;.csv in _filePath. It writes the matching header as the first
-        /// entry and resets the timer. No file is opened here: the path only travels as the Prefix
-        /// property on the logger.
-        /// </summary>
-        private void SwitchToNewLogFile(string logType, string SerialNumber, DateTime ts, int HardwareIDCIM)
-        {
-            // Append timestamp to file name
-            string newFileName = logType + "_" + SerialNumber + "_" + ts.ToString("s").Replace(':', '.').Replace('T', '_') + "_" + Abbreviation(TimeZone.CurrentTimeZone.StandardName.ToString());
-
-            // Prepare new file path
-            var path = _filePath + @"\" + newFileName + ".csv";
-
-            // Create new logger
-            Logger = Logger.ForContext("Prefix", path);
-
-            // The header follows the same hardware id test that Log uses to choose its row format,
-            // so a file's header and its rows match.
-            if (HardwareIDCIM == Globals.GEN4CIMHardware)
-            {
-                Logger.Information(FileHeaderGEN4);
-            }
-            else
-            {
-                Logger.Information(FileHeaderGEN2);
-            }
-            // Resetting here means the Duration window is measured from the first entry of each
-            // file, not from a fixed clock boundary.
-            _loggerStart = ts;
-        }
-
-        private void SwitchToNewLogFileState(string SerialNumber, DateTime ts)
-        {
-            string newFileName = "State_" + SerialNumber + "_" + ts.ToString("s").Replace(':', '.').Replace('T', '_') + "_" + Abbreviation(TimeZone.CurrentTimeZone.StandardName.ToString());
-            var path = _filePath + @"/" + newFileName + ".csv";
-            Logger = Logger.ForContext("Prefix", path);
         }
     }
 }

@@ -1,6 +1,5 @@
 using MotorControl.Core.Interfaces.ModBus;
 using MotorControl.Core.MvvmMessages;
-using MotorControl.Core.Utility;
 using GalaSoft.MvvmLight.Messaging;
 using MotorControl.Core.MvvmMessages.EngineeringRestricted;
 

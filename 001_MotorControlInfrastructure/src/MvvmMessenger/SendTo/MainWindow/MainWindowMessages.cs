@@ -20,7 +20,7 @@ namespace MotorControl.Infrastructure.MvvmMessenger.SendTo.MainWindow
             return this;
         }
 
-        public MainWindowMessages ApplyParameterSettings(ParameterSettings model)
+        public MainWindowMessages ApplyParameterSettings(MotorControl.Core.Models.ParameterSettings model)
         {
             Messenger.Default.Send(new MessageToMainWindow_ApplyParameterSettings()
             {
@@ -30,7 +30,7 @@ namespace MotorControl.Infrastructure.MvvmMessenger.SendTo.MainWindow
             return this;
         }
 
-        public MainWindowMessages ApplyEngineeringRestricted(EngineeringRestricted model)
+        public MainWindowMessages ApplyEngineeringRestricted(MotorControl.Core.Models.EngineeringRestricted model)
         {
             Messenger.Default.Send(new MessageToMainWindow_ApplyEngineeringRestricted()
             {

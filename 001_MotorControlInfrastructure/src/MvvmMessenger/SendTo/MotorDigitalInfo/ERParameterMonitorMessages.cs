@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight.Messaging;
 using MotorControl.Core.Interfaces.ModBus;
 using MotorControl.Core.MvvmMessages;
-using MotorControl.Infrastructure.MvvmMessenger.ReceiveIn.MotorDigitalInfo;
 
 namespace MotorControl.Infrastructure.MvvmMessenger.SendTo.MotorDigitalInfo
 {

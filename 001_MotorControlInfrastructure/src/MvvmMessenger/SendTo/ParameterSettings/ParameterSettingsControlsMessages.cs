@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight.Messaging;
 using MotorControl.Core.Enums;
 using MotorControl.Core.Interfaces.ModBus;
 using MotorControl.Core.MvvmMessages.ParameterSettings;
-using MotorControl.Infrastructure.MvvmMessenger.ReceiveIn.ParameterSettings;
 using System;
 
 namespace MotorControl.Infrastructure.MvvmMessenger.SendTo.ParameterSettings

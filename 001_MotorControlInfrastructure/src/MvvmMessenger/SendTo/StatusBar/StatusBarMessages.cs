@@ -1,6 +1,5 @@
 using GalaSoft.MvvmLight.Messaging;
 using MotorControl.Core.MvvmMessages.StatusBar;
-using MotorControl.Infrastructure.MvvmMessenger.ReceiveIn.StatusBar;
 
 namespace MotorControl.Infrastructure.MvvmMessenger.SendTo.StatusBar
 {

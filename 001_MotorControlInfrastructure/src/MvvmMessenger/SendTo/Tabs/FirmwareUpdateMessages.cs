@@ -1,6 +1,5 @@
 using GalaSoft.MvvmLight.Messaging;
 using MotorControl.Core.MvvmMessages.Tabs;
-using MotorControl.Infrastructure.MvvmMessenger.ReceiveIn.Tabs;
 
 namespace MotorControl.Infrastructure.MvvmMessenger.SendTo.Tabs
 {

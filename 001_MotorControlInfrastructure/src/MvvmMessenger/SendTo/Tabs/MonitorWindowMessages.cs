@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight.Messaging;
 using MotorControl.Core.Interfaces.ModBus;
 using MotorControl.Core.MvvmMessages.Tabs;
-using MotorControl.Infrastructure.MvvmMessenger.ReceiveIn.Tabs;
 
 namespace MotorControl.Infrastructure.MvvmMessenger.SendTo.Tabs
 {
