@@ -76,9 +76,9 @@ namespace AgileObjects.AgileMapper.Configuration
             var body = targetMember.Body is UnaryExpression { NodeType: ExpressionType.Convert } convert
                 ? convert.Operand
                 : targetMember.Body;
-            if (body is not MemberExpression { Member: PropertyInfo or FieldInfo } member)
+            if (body is not MemberExpression { Member: PropertyInfo { CanWrite: true } or FieldInfo { IsInitOnly: false } } member)
             {
-                throw new ArgumentException("The target must be a property or field of " + typeof(TTarget).Name, nameof(targetMember));
+                throw new ArgumentException("The target must be a writable property or field of " + typeof(TTarget).Name, nameof(targetMember));
             }
 
             var read = _sourceValue;
