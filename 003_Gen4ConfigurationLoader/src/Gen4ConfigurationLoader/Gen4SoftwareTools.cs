@@ -11,7 +11,7 @@ namespace Gen4ConfigurationLoader
         public static void ShowFirmwareLoaderHelp()
         {
             ConsoleUtilities.ConsoleWriteLine("1.) Syntax", ConsoleColor.Cyan);
-            ConsoleUtilities.ConsoleWriteLine("       Gen4FirmwareLoader.exe [ConnectionSwitch] [CommandSwitch] [FirmwareFile]", ConsoleColor.Yellow);
+            ConsoleUtilities.ConsoleWriteLine("       Gen4ConfigurationLoader.exe [ConnectionSwitch] [CommandSwitch] [FactorySettingsFile]", ConsoleColor.Yellow);
             Console.Write("\n");
 
             ConsoleUtilities.ConsoleWriteLine("2.) Connection Switch", ConsoleColor.Cyan);
@@ -29,13 +29,13 @@ namespace Gen4ConfigurationLoader
             Console.Write("\n");
 
             ConsoleUtilities.ConsoleWriteLine("3.) Command Switch", ConsoleColor.Cyan);
-            ConsoleUtilities.ConsoleWriteLine("       Required command switch, either (-wrt for Write FW to motor) or (-ver for Verify version)", ConsoleColor.Yellow);
-            ConsoleUtilities.ConsoleWriteLine("       a.) -wrt    Writes the firmware file to the motor", ConsoleColor.Yellow);
-            ConsoleUtilities.ConsoleWriteLine("       b.) -ver    Verify the firmware version is loaded", ConsoleColor.Yellow);
+            ConsoleUtilities.ConsoleWriteLine("       Required command switch, either (-wrt for Write settings to motor) or (-cmp for Compare motor to file)", ConsoleColor.Yellow);
+            ConsoleUtilities.ConsoleWriteLine("       a.) -wrt    Writes the factory settings file to the motor", ConsoleColor.Yellow);
+            ConsoleUtilities.ConsoleWriteLine("       b.) -cmp    Compares the motor's registers to the factory settings file", ConsoleColor.Yellow);
             Console.Write("\n");
 
-            ConsoleUtilities.ConsoleWriteLine("4.) Firmware File", ConsoleColor.Cyan);
-            ConsoleUtilities.ConsoleWriteLine("       Required path to a firmware file that will be loaded to the motor", ConsoleColor.Yellow);
+            ConsoleUtilities.ConsoleWriteLine("4.) Factory Settings File", ConsoleColor.Cyan);
+            ConsoleUtilities.ConsoleWriteLine("       Required path to a factory settings file that will be loaded to the motor", ConsoleColor.Yellow);
         }
 
         /// <summary>
