@@ -13,6 +13,17 @@ namespace MotorEmulator
     {
         public const int ParameterSave = 8701;
         public const int ReloadFactoryDefaults = 9001;
+        // The program's code gives the run command and the two clear commands no register number;
+        // these are the placeholder numbers its RegisterIndex gives them (StartStopValue,
+        // ClearFaults, ClearWarnings).
+        public const int RunCommand = 10036;
+        public const int ClearFaults = 10011;
+        public const int ClearWarnings = 10012;
+        public const int DirectionCommand = 1002;
+        public const int SpeedCommand = 1003;
+        public const int RunReadback = 3301;
+        public const int DirectionReadback = 3302;
+        public const int SpeedReadback = 3303;
 
         private readonly ushort[] registers = new ushort[65536];
         private readonly object sync = new object();
@@ -64,8 +75,9 @@ namespace MotorEmulator
         }
 
         /// <summary>
-        /// What the drive does once a register is written. Save and reload act at once here, so
-        /// they read back 0 as the loaders expect after their wait.
+        /// What the drive does once a register is written. Save, reload and the clear commands act
+        /// at once here, so they read back 0 as the loaders expect after their wait. The run,
+        /// direction and speed readbacks follow their commands; the speed only while running.
         /// </summary>
         private void Apply(int register)
         {
@@ -74,6 +86,22 @@ namespace MotorEmulator
                 case ParameterSave:
                 case ReloadFactoryDefaults:
                     registers[register] = 0;
+                    break;
+                case ClearFaults:
+                    Array.Clear(registers, 4011, 4);
+                    registers[register] = 0;
+                    break;
+                case ClearWarnings:
+                    registers[4021] = 0;
+                    registers[register] = 0;
+                    break;
+                case RunCommand:
+                case SpeedCommand:
+                    registers[RunReadback] = (ushort)(registers[RunCommand] != 0 ? 1 : 0);
+                    registers[SpeedReadback] = registers[RunCommand] != 0 ? registers[SpeedCommand] : (ushort)0;
+                    break;
+                case DirectionCommand:
+                    registers[DirectionReadback] = registers[DirectionCommand];
                     break;
             }
         }
