@@ -91,7 +91,7 @@ namespace MotorControl.Commons.Popups
       /// <summary>
       /// Duration text converted by DurationConverter; null whenever the converter yields null.
       /// </summary>
-      public long? LDuration => DurationConverter.Convert(Duration);
+      public long? LDuration => MotorControl.Core.Converters.DurationConverter.Convert(Duration);
 
       public string Duration
       {

@@ -24,7 +24,6 @@ using MaterialDesignThemes.Wpf;
 using MotorControl.Commons.Helpers;
 using MotorControl.Infrastructure.Extensions;
 using MotorControl.Commons.Popups;
-using MotorControl.Commons.Resources;
 using MotorControl.Core.Commanding.RelayCommand;
 using MotorControl.Core.Compatibility;
 using MotorControl.Core.Enums;
@@ -55,8 +54,9 @@ namespace MotorControl.Commons.ViewModels
         private readonly ISessionLoader _sessionLoader;
         /// <summary>
         /// Holds one connection string per Protocol value: TCP gives the IP, Serial the COM port,
-        /// and SerialParity, SerialBaudRate and UnitIdentifier the serial extras. It is seeded from
-        /// configuration and overwritten by ApplyConnectionSettings; ConnectToMotor reads it.
+        /// and SerialParity, SerialBaudRate, StopBits and UnitIdentifier the serial extras. It is
+        /// seeded from configuration and overwritten by ApplyConnectionSettings; ConnectToMotor
+        /// reads it.
         /// </summary>
         private ProtocolConnectionFactory _protocolConnectionFactory;
 
@@ -110,9 +110,9 @@ namespace MotorControl.Commons.ViewModels
             _stopWatchLog = new Stopwatch();
             _stopWatchLogEvent = new Stopwatch();
 
-            // Internal_Use picks the full column set. The external GEN4 set drops torque, power,
-            // DC bus voltage and stator current, giving 26 columns instead of 30; both GEN2 sets
-            // have 28.
+            // Internal_Use picks the full column set. The external sets drop torque, power, DC bus
+            // voltage and stator current, giving 26 columns instead of 30 for GEN4 and 24 instead
+            // of 28 for GEN2.
             if (Globals.Internal_Use)
             {
             // Headers are joined with bare commas for the file's first line. The row format from
@@ -139,13 +139,14 @@ namespace MotorControl.Commons.ViewModels
             _sessionLoader = ServiceCollectionKeeper.ServiceProvider?.GetRequiredService<ISessionLoader>();
             _messages = new Messages();
 
-            // Argument order is COM port, IP, baud rate, parity, unit identifier;
+            // Argument order is COM port, IP, baud rate, parity, stop bits, unit identifier;
             // ApplyConnectionSettings reorders its own arguments to match.
             _protocolConnectionFactory = new ProtocolConnectionFactory(
                 _configuration.GetValue<string>("ComPort"),
                 _configuration.GetValue<string>("IPAddress"),
                 _configuration.GetValue<string>("BaudRate"),
                 _configuration.GetValue<string>("Parity"),
+                _configuration.GetValue<string>("StopBits"),
                 _configuration.GetValue<string>("UnitIdentifier"));
 
             LogCommand = new MotorControl.Core.Commanding.RelayCommand.RelayCommand(LogCommandHandler);
@@ -180,8 +181,8 @@ namespace MotorControl.Commons.ViewModels
         "DO1 Value", "DO2 Value"};
 
         public string[] FileHeaderGEN2External = { "Timestamp (Unix Time since Epoch)", "Date Time (Local Time Zone)", "Fault Word",
-        "Gate Drive Fault Word", "Over Temp Fault Word", "CommIO Fault Word", "Torque (Nm)", "Power Output (W)", "DC Bus Voltage (V)",
-        "Stator RMS Current (A)", "Stator RTD Temp (degrees Celsius)", "Inverter Board Temp (degrees Celsius)", "Heat Sink Temp (degrees Celsius)",
+        "Gate Drive Fault Word", "Over Temp Fault Word", "CommIO Fault Word",
+        "Stator RTD Temp (degrees Celsius)", "Inverter Board Temp (degrees Celsius)", "Heat Sink Temp (degrees Celsius)",
         "CIM Board Temp (degrees Celsius)", "Set Motor Enable State", "Actual Motor Enable State", "Set Direction", "Actual Direction", "Set Speed (RPM)",
         "Actual Speed (RPM)", "AI1 Value (%)", "AO1 Value (%)", "DI1 Value",
         "DI2 Value", "DI3 Value", "DI4 Value",
@@ -250,7 +251,7 @@ namespace MotorControl.Commons.ViewModels
 
             _messages.To
                 .MotorConnectionTCP.UpdateIp(_protocolConnectionFactory.GetConnection(Protocol.TCP))
-                .MotorConnectionSerial.UpdateComPort(_protocolConnectionFactory.GetConnection(Protocol.Serial), _protocolConnectionFactory.GetConnection(Protocol.SerialParity), _protocolConnectionFactory.GetConnection(Protocol.SerialBaudRate), _protocolConnectionFactory.GetConnection(Protocol.UnitIdentifier));
+                .MotorConnectionSerial.UpdateComPort(_protocolConnectionFactory.GetConnection(Protocol.Serial), _protocolConnectionFactory.GetConnection(Protocol.SerialBaudRate), _protocolConnectionFactory.GetConnection(Protocol.SerialParity), _protocolConnectionFactory.GetConnection(Protocol.StopBits), _protocolConnectionFactory.GetConnection(Protocol.UnitIdentifier));
 
             base.OnLoaded(sender, args);
         }
@@ -263,7 +264,7 @@ namespace MotorControl.Commons.ViewModels
         {
             DisconnectFromMotor();
             _messages.To.MotorConnectionTCP.UpdateIp(ip);
-            ApplyConnectionSettings(ip, null, "4", "1", "247");
+            ApplyConnectionSettings(ip, null, "4", "1", "0", "247");
         }
 
         /// <summary>
@@ -377,7 +378,7 @@ namespace MotorControl.Commons.ViewModels
                 // reconnecting.
                 StopLogging();
 
-                _messages.To.StatusBar.UpdateData(IsMotorConnected).Tabs.UpdateConnectionState(IsMotorConnected, _protocol);
+                _messages.To.StatusBar.UpdateData(IsMotorConnected).Tabs.UpdateConnectionState(IsMotorConnected, _protocol, IsAFEHardware);
 
                 if (IsMotorConnected)
                 {
@@ -404,7 +405,7 @@ namespace MotorControl.Commons.ViewModels
                         {
                             IsMotorConnected = false;
                             ModBusLostConnectionHandle();
-                            _messages.To.StatusBar.UpdateData(IsMotorConnected).Tabs.UpdateConnectionState(IsMotorConnected, _protocol);
+                            _messages.To.StatusBar.UpdateData(IsMotorConnected).Tabs.UpdateConnectionState(IsMotorConnected, _protocol, IsAFEHardware);
                         }
                     }
                 }
@@ -745,7 +746,8 @@ namespace MotorControl.Commons.ViewModels
                 .ERParameterMonitor.Fill(_modBus)
                 .Warnings.Update(_modBus.FaultBits, _modBus.ParametersUpdate, _modBus.GateDriveFaultBits, _modBus.OverTempFaultBits, _modBus.CommIOFaultBits,
                 _modBus.WarningBits, _modBus.HasActiveFaults, _modBus.HasActiveWarnings, _modBus.DeviceFWVersionCimMajor,
-                _modBus.DeviceFWVersionCimMinor, _modBus.DeviceFWVersionCimBuild, _modBus.DeviceFWVersionInvMajor, _modBus.DeviceFWVersionInvMinor, _modBus.DeviceFWVersionInvBuild);
+                _modBus.DeviceFWVersionCimMinor, _modBus.DeviceFWVersionCimBuild, _modBus.DeviceFWVersionInvMajor, _modBus.DeviceFWVersionInvMinor, _modBus.DeviceFWVersionInvBuild,
+                _modBus.HardwareIDCIM, _modBus.HardwareIDINV);
         }
 
         /// <summary>
@@ -753,7 +755,7 @@ namespace MotorControl.Commons.ViewModels
         /// sleeps RTUWriteDelay. That gives the clear time to land and a running poll time to end
         /// before the writes share the line. TCP skips the pause.
         /// </summary>
-        public void ApplyParameterSettings(ParameterSettings model)
+        public void ApplyParameterSettings(MotorControl.Core.Models.ParameterSettings model)
         {
             var changedCheckedStatus = false;
 
@@ -897,9 +899,9 @@ namespace MotorControl.Commons.ViewModels
         /// Only stores the values; the next ConnectToMotor uses them. The factory takes the COM
         /// port first, so the arguments are reordered here.
         /// </summary>
-        public void ApplyConnectionSettings(string ip, string comPort, string baudRate, string parity, string unit_identifier)
+        public void ApplyConnectionSettings(string ip, string comPort, string baudRate, string parity, string stopbits, string unit_identifier)
         {
-            _protocolConnectionFactory.UpdateConnection(comPort, ip, baudRate, parity, unit_identifier);
+            _protocolConnectionFactory.UpdateConnection(comPort, ip, baudRate, parity, stopbits, unit_identifier);
         }
 
         public void Alert(string message)
@@ -1082,7 +1084,8 @@ namespace MotorControl.Commons.ViewModels
             // The warnings panel is refreshed from the wrapper's cached values, which show the
             // clear only once the next read has run.
             _messages.To.Warnings.Update(_modBus.FaultBits, _modBus.ParametersUpdate, _modBus.GateDriveFaultBits, _modBus.OverTempFaultBits, _modBus.CommIOFaultBits, _modBus.WarningBits, _modBus.HasActiveFaults, _modBus.HasActiveWarnings,
-                _modBus.DeviceFWVersionCimMajor, _modBus.DeviceFWVersionCimMinor, _modBus.DeviceFWVersionCimBuild, _modBus.DeviceFWVersionInvMajor, _modBus.DeviceFWVersionInvMinor, _modBus.DeviceFWVersionInvBuild);
+                _modBus.DeviceFWVersionCimMajor, _modBus.DeviceFWVersionCimMinor, _modBus.DeviceFWVersionCimBuild, _modBus.DeviceFWVersionInvMajor, _modBus.DeviceFWVersionInvMinor, _modBus.DeviceFWVersionInvBuild,
+                _modBus.HardwareIDCIM, _modBus.HardwareIDINV);
         }
 
         /// <summary>
@@ -1114,6 +1117,7 @@ namespace MotorControl.Commons.ViewModels
             var TCPAddress = _protocolConnectionFactory.GetConnection(protocol);
             var SerialParity = _protocolConnectionFactory.GetConnection(Protocol.SerialParity);
             var SerialBaudRate = _protocolConnectionFactory.GetConnection(Protocol.SerialBaudRate);
+            var SerialStopBits = _protocolConnectionFactory.GetConnection(Protocol.StopBits);
             var unit_identifier = _protocolConnectionFactory.GetConnection(Protocol.UnitIdentifier);
 
             var connected = false;
@@ -1122,7 +1126,7 @@ namespace MotorControl.Commons.ViewModels
                 // Connect throws or returns false on failure. On a false return the endpoint is
                 // marked failed, the user is alerted and everything is torn down. Serial success
                 // stays in Connecting until ModBus_OnConnected's first read confirms the link.
-                connected = _modBus.Connect(protocol, TCPAddress, SerialParity, SerialBaudRate, unit_identifier);
+                connected = _modBus.Connect(protocol, TCPAddress, SerialBaudRate, SerialParity, SerialStopBits, unit_identifier);
                 _address = TCPAddress;
                 _protocol = protocol;
                 if (connected)
@@ -1138,7 +1142,7 @@ namespace MotorControl.Commons.ViewModels
                     _messages.To.MotorConnection.UpdateConnectionState(ConnectionStatus.Disconnected, _protocol, _address, null, null, null);
                 }
 
-                _messages.To.StatusBar.UpdateData(connected).Tabs.UpdateConnectionState(connected, _protocol);
+                _messages.To.StatusBar.UpdateData(connected).Tabs.UpdateConnectionState(connected, _protocol, IsAFEHardware);
             }
             catch (Exception ex)
             {
@@ -1459,11 +1463,13 @@ namespace MotorControl.Commons.ViewModels
         }
 
         /// <summary>
-        /// Swaps the one-time connect handler for the polling handler and starts the timer.
+        /// Swaps the one-time connect handler for the polling handler and starts the timer; the
+        /// polling handler is removed first, so repeated calls leave it attached once.
         /// </summary>
         private void SetTimerToDisplayData()
         {
             _timer.Elapsed -= TryConnectToDevice;
+            _timer.Elapsed -= UpdateDisplayedData;
             _timer.Elapsed += UpdateDisplayedData;
             _timer.Start();
         }
@@ -1605,8 +1611,7 @@ namespace MotorControl.Commons.ViewModels
         /// </summary>
         public void UpdateSaveStateCheckedStatus(bool saveStateCheckedStatus)
         {
-            SaveStateCheckedStatus = saveStateCheckedStatus;
-            ChangeSaveStateCheckedStatus(SaveStateCheckedStatus);
+            ChangeSaveStateCheckedStatus(saveStateCheckedStatus);
         }
 
         /// <summary>
@@ -1701,6 +1706,11 @@ namespace MotorControl.Commons.ViewModels
         private ILogger _logger;
         private ILogger _saveStateLogger;
         private IModBusWrapper _modBus;
+        /// <summary>
+        /// AFE hardware as the state logging decides it: an AFE CIM with the AFE present, or an
+        /// AFE project.
+        /// </summary>
+        private bool IsAFEHardware => _modBus.HardwareIDCIM == Globals.AFECIMHardwareID && _modBus.AFEPresent == 1 || Globals.AFE_project;
         private DateTime _loggerStart;
         private ModBusStateLogging _logHelper;
         private ModBusStateLogging _saveStateHelper;

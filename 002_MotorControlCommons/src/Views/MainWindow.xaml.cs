@@ -104,7 +104,7 @@ namespace MotorControl.Commons.Views {
         }
 
         private void ApplyConnectionSettings (MessageToMainWindow_ApplyConnectionSettings message) {
-            ViewModel.ApplyConnectionSettings(message.Ip, message.ComPort, message.BaudRate, message.Parity, message.UnitIdentifier);
+            ViewModel.ApplyConnectionSettings(message.Ip, message.ComPort, message.BaudRate, message.Parity, message.StopBits, message.UnitIdentifier);
         }
 
         private void ApplyParameterSettings (MessageToMainWindow_ApplyParameterSettings message) {

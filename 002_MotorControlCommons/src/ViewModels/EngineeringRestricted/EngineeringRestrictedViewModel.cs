@@ -20,7 +20,6 @@ using MotorControl.Core.Interfaces.ModBus;
 using MotorControl.Core.Models;
 using MotorControl.Core.MvvmMessages.EngineeringRestricted;
 using MotorControl.Infrastructure.MvvmMessenger;
-using MotorControl.Core.MvvmMessages.MainView;
 using System.Threading.Tasks;
 using System.Windows;
 using System.IO;

@@ -476,10 +476,10 @@ namespace MotorControl.Commons.ViewModels.Tabs
                 DO2Value = PadLeft("Low", rightAlignedLength);
             }
 
-            AccelerometerStatus = PadLeft(modBus.DI1Value.ToString(), rightAlignedLength);
-            AccelerometerX = PadLeft(modBus.DI2Value.ToString(), rightAlignedLength);
-            AccelerometerY = PadLeft(modBus.DI3Value.ToString(), rightAlignedLength);
-            AccelerometerZ = PadLeft(modBus.DI4Value.ToString(), rightAlignedLength);
+            AccelerometerStatus = PadLeft(modBus.AccelerometerStatus.ToString(), rightAlignedLength);
+            AccelerometerX = PadLeft(modBus.AccelerometerX.ToString(), rightAlignedLength);
+            AccelerometerY = PadLeft(modBus.AccelerometerY.ToString(), rightAlignedLength);
+            AccelerometerZ = PadLeft(modBus.AccelerometerZ.ToString(), rightAlignedLength);
 
             // Chooses which pair of speed limits fills the minimum and maximum fields. If the
             // compatibility check on the device's firmware version numbers passes, the motor-type

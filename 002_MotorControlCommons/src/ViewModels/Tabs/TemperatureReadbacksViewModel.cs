@@ -302,10 +302,10 @@ namespace MotorControl.Commons.ViewModels.Tabs
                 Temp7 = modBus.Temperature7.ToString();
                 Temp8 = modBus.Temperature8.ToString();
                 Temp9 = modBus.Temperature9.ToString();
-                Temp10 = modBus.Temperature1.ToString();
-                Temp11 = modBus.Temperature2.ToString();
-                Temp12 = modBus.Temperature3.ToString();
-                Temp13 = modBus.Temperature4.ToString();
+                Temp10 = modBus.Temperature10.ToString();
+                Temp11 = modBus.Temperature11.ToString();
+                Temp12 = modBus.Temperature12.ToString();
+                Temp13 = modBus.Temperature13.ToString();
                 Temp14 = modBus.Temperature14.ToString();
 
                 // The code must be at least zero and below the table length. Example: codes 0 and

@@ -61,7 +61,7 @@ namespace MotorControl.Commons.Views.MotorConnection
             ViewModel.UpdateCheckedStatus(false);
         }
 
-        private MvvmMessenger.Messages _messages = new MvvmMessenger.Messages();
+        private Messages _messages = new Messages();
         private void MessageHandler(MessageToMotorConnectionControl message)
         {
             // The view model is updated first, for every status, so its bindings carry the new

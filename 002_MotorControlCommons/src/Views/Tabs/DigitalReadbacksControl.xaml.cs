@@ -7,7 +7,6 @@
 using GalaSoft.MvvmLight.Messaging;
 using MotorControl.Commons.ViewModels.Tabs;
 using MotorControl.Core.Globals;
-using MotorControl.Core.Modbus;
 using MotorControl.Core.MvvmMessages;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;

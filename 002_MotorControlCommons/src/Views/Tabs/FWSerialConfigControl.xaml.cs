@@ -77,6 +77,10 @@ namespace MotorControl.Commons.Views.Tabs
         /// </summary>
         public int _selectedIndexBaudRate = 4;
         public int _selectedIndexParity = 1;
+        /// <summary>
+        /// Index into Globals.RTUStopBitOptions: 0 is one stop bit.
+        /// </summary>
+        public int _selectedIndexStopBits = 0;
 
         public int _UnitIdentifier = 247;
 
@@ -149,6 +153,12 @@ namespace MotorControl.Commons.Views.Tabs
             get { return _selectedIndexParity; }
             set { SetPropertyValue(ref _selectedIndexParity, value); }
         }
+
+        public int SelectedIndexStopBits
+        {
+            get { return _selectedIndexStopBits; }
+            set { SetPropertyValue(ref _selectedIndexStopBits, value); }
+        }
         public int UnitIdentifier
         {
             get { return _UnitIdentifier; }
@@ -215,6 +225,7 @@ namespace MotorControl.Commons.Views.Tabs
                 comPort,
                 $"{SelectedIndexBaudRate}",
                 $"{SelectedIndexParity}",
+                $"{SelectedIndexStopBits}",
                 $"{UnitIdentifier}");
             
                 ClosePopup();

@@ -78,6 +78,10 @@ namespace MotorControl.Commons.Views.Tabs
         /// </summary>
         public int _selectedIndexBaudRate = 4;
         public int _selectedIndexParity = 1;
+        /// <summary>
+        /// Index into Globals.RTUStopBitOptions: 0 is one stop bit.
+        /// </summary>
+        public int _selectedIndexStopBits = 0;
 
         /// <summary>
         /// Start and stop both begin at 247, giving a range that covers one unit until the user
@@ -159,6 +163,12 @@ namespace MotorControl.Commons.Views.Tabs
             get { return _selectedIndexParity; }
             set { SetPropertyValue(ref _selectedIndexParity, value); }
         }
+
+        public int SelectedIndexStopBits
+        {
+            get { return _selectedIndexStopBits; }
+            set { SetPropertyValue(ref _selectedIndexStopBits, value); }
+        }
         public int UnitIdentifierStart
         {
             get { return _UnitIdentifierStart; }
@@ -232,6 +242,7 @@ namespace MotorControl.Commons.Views.Tabs
                 comPort,
                 $"{SelectedIndexBaudRate}",
                 $"{SelectedIndexParity}",
+                $"{SelectedIndexStopBits}",
                 $"{UnitIdentifierStart}",
                 $"{UnitIdentifierStop}");
 

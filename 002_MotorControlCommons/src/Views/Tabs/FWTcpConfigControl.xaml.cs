@@ -120,9 +120,9 @@ namespace MotorControl.Commons.Views.Tabs
             var configString = GetConfigs();
 
             _cachedIp = configString;
-            // Uses the same message as the serial dialog: the address goes first and the four
+            // Uses the same message as the serial dialog: the address goes first and the five
             // serial fields are null.
-            _messages.To.FirmwareUpdate.ApplyFWConnectionSettings(configString,null, null,null, null);
+            _messages.To.FirmwareUpdate.ApplyFWConnectionSettings(configString,null, null,null, null, null);
             ClosePopup();
         }
 

@@ -10,7 +10,6 @@ using MotorControl.Commons.ViewModels.Tabs;
 using MotorControl.Core.Globals;
 using MotorControl.Core.MvvmMessages;
 using System.Windows.Threading;
-using MotorControl.Core.Exceptions;
 using GalaSoft.MvvmLight.Messaging;
 
 namespace MotorControl.Commons.Views.Tabs

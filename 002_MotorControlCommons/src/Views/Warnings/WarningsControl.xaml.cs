@@ -35,8 +35,8 @@ public partial class WarningsControl
     #region Private Fields
     
     /// <summary>
-    /// Turns each raw register word into display strings, given the inverter firmware version
-    /// fields carried by the same message.
+    /// Turns each raw register word into display strings, given the CIM hardware ID and CIM
+    /// firmware version fields carried by the same message.
     /// </summary>
     private readonly FaultWarningDecoder _decoder;
     /// <summary>
@@ -385,24 +385,24 @@ public partial class WarningsControl
         // HasActiveWarnings.
         IEnumerable<string> faultsCollection = _decoder.DecodeFaults(faults, (message.HasActiveFaults ||
                                                                     message.ParametersUpdate ==
-                                                                    ParametersUpdateStatus.Success), message.DeviceFWINVMajor,
-            message.DeviceFWINVMinor, message.DeviceFWINVBuild);
+                                                                    ParametersUpdateStatus.Success), message.CIMHardwareID,
+            message.DeviceFWCIMMajor, message.DeviceFWCIMMinor, message.DeviceFWCIMBuild);
         
         IEnumerable<string> warningsCollection =
-            _decoder.DecodeWarnings(message.Warnings, message.HasActiveWarnings, message.DeviceFWINVMajor,
-                message.DeviceFWINVMinor, message.DeviceFWINVBuild);
+            _decoder.DecodeWarnings(message.Warnings, message.HasActiveWarnings, message.CIMHardwareID,
+                message.DeviceFWCIMMajor, message.DeviceFWCIMMinor, message.DeviceFWCIMBuild);
         
         IEnumerable<string> gateDriveFaults =
             _decoder.DecodeGateDriveFaults(message.GateDriveFaults, message.HasActiveFaults,
-                message.DeviceFWINVMajor, message.DeviceFWINVMinor, message.DeviceFWINVBuild);
+                message.CIMHardwareID, message.DeviceFWCIMMajor, message.DeviceFWCIMMinor, message.DeviceFWCIMBuild);
         
         IEnumerable<string> overTempFaults =
-            _decoder.DecodeOverTempFaults(message.OverTempFaults, message.HasActiveFaults, message.DeviceFWINVMajor,
-                message.DeviceFWINVMinor, message.DeviceFWINVBuild);
+            _decoder.DecodeOverTempFaults(message.OverTempFaults, message.HasActiveFaults, message.CIMHardwareID,
+                message.DeviceFWCIMMajor, message.DeviceFWCIMMinor, message.DeviceFWCIMBuild);
         
         IEnumerable<string> commIOFaults =
-            _decoder.DecodeCommIOFaults(message.CommIOFaults, message.HasActiveFaults, message.DeviceFWINVMajor,
-                message.DeviceFWINVMinor, message.DeviceFWINVBuild);
+            _decoder.DecodeCommIOFaults(message.CommIOFaults, message.HasActiveFaults, message.CIMHardwareID,
+                message.DeviceFWCIMMajor, message.DeviceFWCIMMinor, message.DeviceFWCIMBuild);
 
         // Each list receives its newly decoded strings through ClearAndPush, which is handed the
         // Dispatcher along with them.

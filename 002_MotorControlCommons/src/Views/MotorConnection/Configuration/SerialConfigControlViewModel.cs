@@ -30,6 +30,7 @@ namespace MotorControl.Commons.Views.MotorConnection.Configuration
         private int _selectedIndexComPort = -1;
         private int _selectedIndexBaudRate = 4;
         private int _selectedIndexParity = 1;
+        private int _selectedIndexStopBits = 0;
         private int _UnitIdentifier = 0xF7;
         public int _UnitIdentifierAbsoluteMin = 0x01;
         public int _UnitIdentifierAbsoluteMax = 0xF7;
@@ -40,10 +41,10 @@ namespace MotorControl.Commons.Views.MotorConnection.Configuration
         private int _cachedParity;
         private int _cachedUnitIdentifier;
 
-        private  MvvmMessenger.Messages _messages;
+        private  Messages _messages;
         public  SerialConfigControlViewModel()
         {
-            _messages = new MvvmMessenger.Messages();
+            _messages = new Messages();
             ComPorts = new ObservableCollection<string>();
             ApplyCommand = new RelayCommand(ApplyCommandHandler, CanUserApplyConfigSettings);
             CancelCommand = new RelayCommand(CancelCommandHandler);
@@ -70,6 +71,15 @@ namespace MotorControl.Commons.Views.MotorConnection.Configuration
         {
             get => _selectedIndexParity;
             set => SetPropertyValue(ref _selectedIndexParity, value);
+        }
+
+        /// <summary>
+        /// Index into Globals.RTUStopBitOptions; 0 ("One") by default.
+        /// </summary>
+        public int SelectedIndexStopBits
+        {
+            get => _selectedIndexStopBits;
+            set => SetPropertyValue(ref _selectedIndexStopBits, value);
         }
         
 
@@ -115,9 +125,9 @@ namespace MotorControl.Commons.Views.MotorConnection.Configuration
 
         private void ApplyCommandHandler()
         {
-            // Baud rate and parity are sent as their list indexes, not as the displayed text. With
-            // the defaults, the call carries "4", "1" and "247"; the address argument is null for
-            // serial.
+            // Baud rate, parity and stop bits are sent as their list indexes, not as the displayed
+            // text. With the defaults, the call carries "4", "1", "0" and "247"; the address
+            // argument is null for serial.
             var comPort = SelectedIndexComPort == -1 ? null : ComPorts.ElementAtOrDefault(SelectedIndexComPort);
 
             _cachedComPort = SelectedIndexComPort;
@@ -125,7 +135,7 @@ namespace MotorControl.Commons.Views.MotorConnection.Configuration
             _cachedParity = SelectedIndexParity;
             _cachedUnitIdentifier = UnitIdentifier;
 
-            _messages.To.MainWindow.ApplyConnectionSettings(null, comPort, SelectedIndexBaudRate.ToString(), SelectedIndexParity.ToString(), UnitIdentifier.ToString());
+            _messages.To.MainWindow.ApplyConnectionSettings(null, comPort, SelectedIndexBaudRate.ToString(), SelectedIndexParity.ToString(), SelectedIndexStopBits.ToString(), UnitIdentifier.ToString());
             ClosePopup();
         }
 

@@ -16,11 +16,11 @@ namespace MotorControl.Commons.Views.MotorConnection.Configuration
     {
         private IpAddressViewModel _ipVM;
         private string _cachedIp;
-        private MvvmMessenger.Messages _messages;
+        private Messages _messages;
         public TcpConfigControlViewModel()
         {
             _ipVM = new IpAddressViewModel();
-            _messages = new MvvmMessenger.Messages();
+            _messages = new Messages();
             ComPorts = new ObservableCollection<string>();
             ApplyCommand = new RelayCommand(ApplyCommandHandler, CanUserApplyConfigSettings);
             CancelCommand = new RelayCommand(CancelCommandHandler);
@@ -52,9 +52,9 @@ namespace MotorControl.Commons.Views.MotorConnection.Configuration
             var ip = GetConfigs();
 
             _cachedIp = ip;
-            // The serial arguments are fixed: port null and the strings "4", "1" and "247", the
-            // same values the serial dialog sends with its defaults.
-            _messages.To.MainWindow.ApplyConnectionSettings(ip, null,"4","1","247");
+            // The serial arguments are fixed: port null and the strings "4", "1", "0" and "247",
+            // the same values the serial dialog sends with its defaults.
+            _messages.To.MainWindow.ApplyConnectionSettings(ip, null,"4","1","0","247");
             ClosePopup();
         }
 

@@ -5,8 +5,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using EasyModbus;
-using MotorControl.Core.Utilities.Interface;
-using MotorControl.Commons.ViewModels.Base;
 using LiveCharts;
 using MotorControl.Core.Globals;
 

@@ -116,7 +116,7 @@ namespace MotorControl.Commons.Views.Tabs.ERMonitorWindow
                 IMonitorParameters parameters = message;
                 // Setting the register here also fires SelectedRegisterChanged, so the unit is
                 // refreshed along with the selection.
-                SelectedRegister = MonitorWindowParametersMapper.GetRegister(parameters, IndexNumber);
+                SelectedRegister = EngineeringRestrictedParametersMapper.GetERRegister(parameters, IndexNumber);
             }));
     }
 }

@@ -23,9 +23,7 @@ using GalaSoft.MvvmLight.Messaging;
 
 using KellermanSoftware.CompareNetObjects;
 
-using MotorControl.Commons.ViewModels.Base;
 using MotorControl.Commons.ViewModels.Tabs;
-using MotorControl.Core.Utilities.Interface;
 using MotorControl.Commons.Views.Tabs.ERParameterMonitor;
 using MotorControl.Core.Compatibility;
 using MotorControl.Core.Globals;

@@ -13,37 +13,20 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows;
 
-using MotorControl.Core.Logging.Interfaces;
 
 using AgileObjects.AgileMapper;
 using Newtonsoft.Json;
 
-using MSC = MotorControl.Core.Logging.MotorControlSerilogContext;
 using MGL = MotorControl.Core.Globals.Globals;
-using MwRW = MotorControl.Infrastructure.MvvmMessenger.Enums.Message.Recipient.ModBusWorker;
-using MCMsg = MotorControl.Core.Enums.Mvvm.Messages;
 
-using MotorControl.Core.Attributes;
 using MotorControl.Core.Enums;
-using MotorControl.Core.Interfaces.ModBusWorker;
-using MotorControl.Core.Motor;
-using MotorControl.Core.MvvmMessages.Commands.ModBus;
 using MotorControl.Core.MvvmMessages.EngineeringRestricted;
-using MotorControl.Core.MvvmMessages.Feedback;
-using MotorControl.Core.Windows.Extensions;
-using MotorControl.Core.Windows;
 
 using MotorControl.Core.Interfaces.EngineeringRestricted;
 using MotorControl.Core.Compatibility;
-using MotorControl.Core.MvvmMessages.Commands;
 using MotorControl.Infrastructure.MvvmMessenger;
-using MotorControl.Core.Services.Interfaces;
-using MotorControl.Core.Attributes.Constraints;
-using MotorControl.Core.Resources.Strings;
 using MotorControl.Commons.Popups;
 
-using ValidationExtensions = MotorControl.Core.Windows.Extensions.DependencyObjectExtensions_Validation;
-using VExt = MotorControl.Core.Windows.Extensions.DependencyObjectExtensions_Validation;
 
 namespace MotorControl.Commons.Views.Tabs.EngineeringRestricted
 {
@@ -162,8 +145,8 @@ namespace MotorControl.Commons.Views.Tabs.EngineeringRestricted
             GalaSoft.MvvmLight.Messaging.Messenger.Default.Register<MessageToEngineeringRestrictedControls>(this, MessageHandler);
             this.InitializeComponent();
             // Each label puts its number in parentheses ahead of the field name and unit, for
-            // example "(8826) PWM Sw Freq Set Point (kHz)".
-            this.pWMSwFreqSetPointLabel.Content = "(" + 8826.ToString() + ") PWM Sw Freq Set Point (kHz)";
+            // example "(8823) PWM Sw Freq Set Point (kHz)".
+            this.pWMSwFreqSetPointLabel.Content = "(" + 8823.ToString() + ") PWM Sw Freq Set Point (kHz)";
             this.sVPWMAngleLabel.Content = "(" + 8824.ToString() + ") SVPWM Angle (Degrees)";
             this.motorROHMLabel.Content = "(" + 8829.ToString() + ") Motor ROHM (Ohm)";
             this.motorLqLabel.Content = "(" + 8830.ToString() + ") Motor Lq (H)";

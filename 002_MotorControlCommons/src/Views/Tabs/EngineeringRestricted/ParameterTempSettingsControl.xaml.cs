@@ -273,14 +273,14 @@ namespace MotorControl.Commons.Views.Tabs.EngineeringRestricted
                 // property values onto message.Model.
                 case MessageParametersMode.ModelToControls:
                     {
-                        SetModelWithControlValues(message.Model);
+                        SetModelWithControlValues((IERTempSettings)message.Model);
                         break;
                     }
                 // In ControlsToModel mode, SetValues goes the other way and writes message.Model's
                 // values into this panel's properties.
                 case MessageParametersMode.ControlsToModel:
                     {
-                        SetValues(message.Model);
+                        SetValues((IERTempSettings)message.Model);
                         break;
                     }
                 case MessageParametersMode.Reset:

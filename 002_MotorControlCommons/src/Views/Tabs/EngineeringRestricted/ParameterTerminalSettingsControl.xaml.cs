@@ -86,12 +86,12 @@ namespace MotorControl.Commons.Views.Tabs.EngineeringRestricted
                 // ControlsToModel writes the model's values into this panel.
                 case MessageParametersMode.ModelToControls:
                     {
-                        SetModelWithControlValues(message.Model);
+                        SetModelWithControlValues((IERTerminalSettings)message.Model);
                         break;
                     }
                 case MessageParametersMode.ControlsToModel:
                     {
-                        UpdateData(message.Model);
+                        UpdateData((IERTerminalSettings)message.Model);
                         break;
                     }
                 case MessageParametersMode.Reset:

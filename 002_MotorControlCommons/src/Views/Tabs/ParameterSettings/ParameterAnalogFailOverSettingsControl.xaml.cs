@@ -9,7 +9,6 @@
  */
 using AgileObjects.AgileMapper;
 using GalaSoft.MvvmLight.Messaging;
-using MotorControl.Commons.ViewModels.Main;
 using MotorControl.Core.Compatibility;
 using MotorControl.Core.Enums;
 using MotorControl.Core.Globals;
@@ -95,6 +94,27 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
         {
             get { return (int)GetValue(AI1OpenSpeedProperty); }
             set { SetValue(AI1OpenSpeedProperty, value); }
+        }
+
+        /// <summary>
+        /// Position in Globals.AI1OpenStopOptions: 0 runs at the fail-over speed, 1 stops the motor.
+        /// </summary>
+        public static readonly DependencyProperty SelectedIndexAI1OpenStopProperty = DependencyProperty.Register(
+"SelectedIndexAI1OpenStop", typeof(int), typeof(ParameterAnalogFailOverSettingsControl));
+
+        public int SelectedIndexAI1OpenStop
+        {
+            get { return (int)GetValue(SelectedIndexAI1OpenStopProperty); }
+            set { SetValue(SelectedIndexAI1OpenStopProperty, value); }
+        }
+
+        public static readonly DependencyProperty AI1OpenTimeoutProperty = DependencyProperty.Register(
+"AI1OpenTimeout", typeof(int), typeof(ParameterAnalogFailOverSettingsControl));
+
+        public int AI1OpenTimeout
+        {
+            get { return (int)GetValue(AI1OpenTimeoutProperty); }
+            set { SetValue(AI1OpenTimeoutProperty, value); }
         }
 
         public Func<string> CustomValidation { get; set; }

@@ -64,6 +64,18 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
         }
 
         /// <summary>
+        /// Position in Globals.RTUStopBitOptions: 0 is one stop bit, 1 is two.
+        /// </summary>
+        public static readonly DependencyProperty SelectedIndexRTUStopBitsProperty = DependencyProperty.Register(
+            "SelectedIndexRTUStopBits", typeof(int), typeof(ParameterCommunicationSettingsControl));
+
+        public int SelectedIndexRTUStopBits
+        {
+            get => (int)GetValue(SelectedIndexRTUStopBitsProperty);
+            set => SetValue(SelectedIndexRTUStopBitsProperty, value);
+        }
+
+        /// <summary>
         /// The absolute limits exposed below are 60 and 65535; the value starts at 0 until FillGui
         /// runs.
         /// </summary>

@@ -209,14 +209,14 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
             switch (message.Mode)
             {
                 case Enums.MessageParametersMode.Get:
-                    SetModelWithControlValues(message.Model);
+                    SetModelWithControlValues((IModbusFailOverSettings)message.Model);
                     break;
 
                 case Enums.MessageParametersMode.Set:
 
                     // The model's values are mapped onto the control first, then the firmware
                     // version is kept for later Validate messages.
-                    UpdateData(message.Model, message.AdditionalModel);
+                    UpdateData((IModbusFailOverSettings)message.Model, (ITerminalSettingsAdditional)message.AdditionalModel);
                     DeviceFWVersionCimMajor = message.ModBus.DeviceFWVersionCimMajor;
                     DeviceFWVersionCimMinor = message.ModBus.DeviceFWVersionCimMinor;
                     DeviceFWVersionCimBuild = message.ModBus.DeviceFWVersionCimBuild;

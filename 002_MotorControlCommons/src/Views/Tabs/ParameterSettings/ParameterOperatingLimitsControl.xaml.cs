@@ -421,7 +421,7 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
             switch (message.Mode)
             {
                 case MessageParametersMode.SetModelWithControlValues:
-                    SetModelWithControlValues(message.Model);
+                    SetModelWithControlValues((IOperatingLimits)message.Model);
                     break;
                
                 case MessageParametersMode.UpdateData:
@@ -455,7 +455,7 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
                         }
                         // Runs after the layout switch, so the model values land in fields that
                         // are already shown or collapsed.
-                        UpdateData(message.Model, message.AdditionalModel);
+                        UpdateData((IOperatingLimits)message.Model, (ITerminalSettingsAdditional)message.AdditionalModel);
                         break;
                        
                     }

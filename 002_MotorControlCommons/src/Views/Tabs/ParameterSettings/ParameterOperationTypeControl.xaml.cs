@@ -187,10 +187,10 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
             switch (message.Mode)
             {
                 case MessageParametersMode.SetState:
-                    SetModelWithControlValues(message.Model);
+                    SetModelWithControlValues((IOperationType)message.Model);
                     break;
                 case MessageParametersMode.UpdateState:
-                    UpdateData(message.Model);
+                    UpdateData((IOperationType)message.Model);
                     break;
                 case MessageParametersMode.DefaultState:
                     Reset();

@@ -67,7 +67,7 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
         }
 
         /// <summary>
-        /// Dispatches on message.Mode. Update pushes the panel's values into message.Model.
+        /// Dispatches on message.Mode. Get pushes the panel's values into message.Model.
         /// WriteComplete loads the model and chooses lists and visibility. SetValidState checks
         /// entries and reports the result through message.SetValidState. After any mode that
         /// carries ModBus data, the override speed row is shown or hidden for that device's
@@ -77,7 +77,7 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
         {
             switch (message.Mode)
             {
-                case MessageParametersMode.Update:
+                case MessageParametersMode.Get:
                     // Copies this control's ITerminalSettings values over the caller's model, so
                     // the model holds what the user entered.
                     SetModelWithControlValues((ITerminalSettings)message.Model);
