@@ -247,14 +247,13 @@ namespace MotorControl.FirmwareUpdate
                         await OnNewMessageAsync($"...sending packet {i}");
 
                         // Header byte 1 is a bit set: START on the first packet, STOP on the one
-                        // that reaches the end; a file of 148 bytes or fewer gets START alone, and
-                        // one of exactly 148 bytes still sends an empty STOP packet.
+                        // that reaches the end; a file of 148 bytes or fewer gets both.
                         bytesPacket[1] = 0x00;
                         if ( i == 0)
                             bytesPacket[1] |= BYTE_HEADER_DATA_START;
 
                         var sizeDataActual = 0;
-                        if (numBytesFile < i + sizeData)
+                        if (numBytesFile <= i + sizeData)
                         {
                             bytesPacket[1] |= BYTE_HEADER_DATA_STOP;
                             sizeDataActual = numBytesFile - i;

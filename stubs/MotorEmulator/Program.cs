@@ -11,8 +11,8 @@ namespace MotorEmulator
     static class Program
     {
         /// <summary>
-        /// Usage: MotorEmulator [port] (default 502; 0 picks a free port). Prints one line once it
-        /// listens and runs until Ctrl+C or SIGTERM.
+        /// Usage: MotorEmulator [port [firmware-port [http-port]]] (defaults 502, 1000, 8080; 0 picks a
+        /// free port). Prints a line per listener, the Modbus one last, and runs until Ctrl+C or SIGTERM.
         /// </summary>
         static int Main(string[] args)
         {
@@ -21,6 +21,8 @@ namespace MotorEmulator
 
             ModbusTcpServer server = new ModbusTcpServer(IPAddress.Loopback, port, registers);
             server.Start();
+            FirmwarePort.Start(args);
+            HttpControl.Start(args);
             Console.WriteLine("MotorEmulator listening on 127.0.0.1:" + server.Port);
 
             using (ManualResetEventSlim stop = new ManualResetEventSlim())

@@ -14,19 +14,36 @@ namespace MotorControl.Tests.TestSupport
     public sealed class Emulator : IDisposable
     {
         private readonly Process process;
+        private readonly Task<string> rest;
 
         public int Port { get; }
 
-        public Emulator()
+        /// <summary>Modbus and HTTP on free ports; the firmware port on a free one unless given (007 needs 1000).</summary>
+        public Emulator(string firmwarePort = "0")
         {
-            process = ProgramRunner.Start(Path.Combine(AppContext.BaseDirectory, "MotorEmulator.dll"), AppContext.BaseDirectory, "0");
-            Task<string> line = process.StandardOutput.ReadLineAsync();
-            if (!line.Wait(TimeSpan.FromSeconds(30)) || line.Result == null || !line.Result.Contains("listening on 127.0.0.1:"))
+            process = ProgramRunner.Start(Path.Combine(AppContext.BaseDirectory, "MotorEmulator.dll"), AppContext.BaseDirectory, "0", firmwarePort, "0");
+            Task<string> line;
+            do
             {
+                line = process.StandardOutput.ReadLineAsync();
+            }
+            while (line.Wait(TimeSpan.FromSeconds(30)) && line.Result != null && !line.Result.Contains("listening on 127.0.0.1:"));
+            if (!line.IsCompleted || line.Result == null)
+            {
+                string errors = process.HasExited ? process.StandardError.ReadToEnd() : "no listening line";
                 Dispose();
-                throw new InvalidOperationException("MotorEmulator did not start: " + line.Result);
+                throw new InvalidOperationException("MotorEmulator did not start: " + errors);
             }
             Port = int.Parse(line.Result.Substring(line.Result.LastIndexOf(':') + 1));
+            rest = process.StandardOutput.ReadToEndAsync();
+        }
+
+        /// <summary>Ends the emulator and returns what it printed after it started listening.</summary>
+        public string Stop()
+        {
+            process.Kill();
+            process.WaitForExit();
+            return rest.Result;
         }
 
         public ushort[] ReadRegisters(int start, int count)
