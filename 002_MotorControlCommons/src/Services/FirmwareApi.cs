@@ -59,7 +59,7 @@ namespace MotorControl.Commons.Services
                 _writerPipe = new(PipeDirection.Out, HandleInheritability.Inheritable);
                 _readerPipe = new(PipeDirection.In, HandleInheritability.Inheritable);
                 _process = new();
-                _process.StartInfo.FileName = "MotorControl.FirmwareUpdate.exe";
+                _process.StartInfo.FileName = ChildPath;
                 _process.StartInfo.Arguments = $"{_writerPipe.GetClientHandleAsString()} {_readerPipe.GetClientHandleAsString()}";
                 _process.StartInfo.CreateNoWindow = true;
                 _process.Start();
@@ -94,19 +94,33 @@ namespace MotorControl.Commons.Services
 
         public async Task ConnectToMotorHost()
         {
-            ParentProcessRequest request = new ParentProcessRequest
-            {
-                Command = ParentProcessRequestCommand.Connect,
-                Protocol = Protocol.TCP,
-                Ip = Ip
-            };
-
-            await SendRequest(request);
+            await SendRequest(ConnectRequest(Ip));
         }
 
         public async Task UploadFiles(string inv, string kernel, string cim)
         {
-            ParentProcessRequest request = new ParentProcessRequest
+            await SendRequest(UploadRequest(inv, kernel, cim));
+        }
+
+        /// <summary>
+        /// The child program beside this one: the build places MotorControl.FirmwareUpdate in the
+        /// program's own folder (an .exe on Windows, no extension elsewhere).
+        /// </summary>
+        public static string ChildPath => Path.Combine(AppContext.BaseDirectory, "MotorControl.FirmwareUpdate" + (OperatingSystem.IsWindows() ? ".exe" : ""));
+
+        public static ParentProcessRequest ConnectRequest(string ip)
+        {
+            return new ParentProcessRequest
+            {
+                Command = ParentProcessRequestCommand.Connect,
+                Protocol = Protocol.TCP,
+                Ip = ip
+            };
+        }
+
+        public static ParentProcessRequest UploadRequest(string inv, string kernel, string cim)
+        {
+            return new ParentProcessRequest
             {
                 Command = ParentProcessRequestCommand.Upload,
                 Files = new FilePathes
@@ -116,8 +130,15 @@ namespace MotorControl.Commons.Services
                     CIM = cim
                 }
             };
+        }
 
-            await SendRequest(request);
+        /// <summary>
+        /// JsonConvert writes no line breaks by default, so each request fits on the single line
+        /// that the child reads.
+        /// </summary>
+        public static string ToLine(ParentProcessRequest request)
+        {
+            return JsonConvert.SerializeObject(request);
         }
 
         /// <summary>
@@ -160,19 +181,19 @@ namespace MotorControl.Commons.Services
                     {
                         switch (childRequest.Type)
                         {
-                            case ChildProcessRequestType.SendConnectionStatus:
+                            case ChildProcessRequestType.ConnectionState:
                                 ConnectionChanged(childRequest.Connected);
                                 break;
 
-                            case ChildProcessRequestType.SendMessage:
+                            case ChildProcessRequestType.Message:
                                 MessageReceived(childRequest.Message);
                                 break;
 
-                            case ChildProcessRequestType.SendProgress:
+                            case ChildProcessRequestType.Progress:
                                 ProgressChanged((ReprogTask)childRequest.Task, (int)childRequest.Progress);
                                 break;
 
-                            case ChildProcessRequestType.SendUploadingCompleted:
+                            case ChildProcessRequestType.Completed:
                                 Completed();
                                 break;
 
@@ -190,10 +211,7 @@ namespace MotorControl.Commons.Services
 
         private async Task SendRequest(ParentProcessRequest request)
         {
-            // JsonConvert writes no line breaks by default, so each request fits on the single
-            // line that the child reads.
-            string message = JsonConvert.SerializeObject(request);
-            await WriteToPipeAsync(message);
+            await WriteToPipeAsync(ToLine(request));
         }
 
         private async Task WriteToPipeAsync(string message)

@@ -16,9 +16,10 @@ namespace MotorControl.Tests.FirmwareUpdate
     /// pipes, the handles as its arguments. Its device is the emulator's firmware port, which must
     /// be 127.0.0.1:1000 (fixed in Firmware.cs; binding it needs root on Linux, as the tests run).
     /// </summary>
+    [Collection("Firmware port")]
     public class FirmwareUpdateTests
     {
-        private sealed class Child : IDisposable
+        internal sealed class Child : IDisposable
         {
             private readonly AnonymousPipeServerStream toChild = new AnonymousPipeServerStream(PipeDirection.Out, HandleInheritability.Inheritable);
             private readonly AnonymousPipeServerStream fromChild = new AnonymousPipeServerStream(PipeDirection.In, HandleInheritability.Inheritable);
@@ -39,7 +40,12 @@ namespace MotorControl.Tests.FirmwareUpdate
 
             public void Send(ParentProcessRequest request)
             {
-                writer.WriteLine(JsonConvert.SerializeObject(request));
+                SendLine(JsonConvert.SerializeObject(request));
+            }
+
+            public void SendLine(string line)
+            {
+                writer.WriteLine(line);
             }
 
             public ChildProcessRequest Next()

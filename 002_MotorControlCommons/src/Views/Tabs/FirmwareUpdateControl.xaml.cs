@@ -456,7 +456,7 @@ namespace MotorControl.Commons.Views.Tabs
         private void ApplyFWConnectionSettings(MessageToFirmwareUpdateControl_ApplyFWConnectionSettings message)
         {
             ViewModel.ApplyFWConnectionSettings(message.Ip, message.ComPort, message.BaudRate, message.Parity,
-                                              message.UnitIdentifier);
+                                              message.UnitIdentifier, message.StopBits);
         }
 
         /// <summary>
@@ -466,7 +466,7 @@ namespace MotorControl.Commons.Views.Tabs
         private void ApplyFWMultiConnectionSettings(MessageToFirmwareUpdateControl_ApplyFWMultiConnectionSettings message)
         {
             ViewModel.ApplyFWMultiConnectionSettings(message.Ip, message.ComPort, message.BaudRate, message.Parity,
-                                              message.UnitIdentifierStart, message.UnitIdentifierStop);
+                                              message.UnitIdentifierStart, message.UnitIdentifierStop, message.StopBits);
         }
 
         #region ViewModel
