@@ -16,13 +16,10 @@ namespace MotorControl.Core.Models.IPCPipeModels
         Progress,
         Completed,
 
-        // Names used by the parent side; the value crosses the pipe as a number.
-        SendConnectionStatus = ConnectionState,
+        // Names used by the older parent copy (001 FirmwareApi); the value crosses the pipe as a number.
         UpdateConnectionStatus = ConnectionState,
         SendMessage = Message,
-        SendProgress = Progress,
         UpdateProgress = Progress,
-        SendUploadingCompleted = Completed,
         UpdateCompleted = Completed
     };
 
