@@ -167,7 +167,7 @@ namespace MotorControl.Engineer
             return new LoggerConfiguration()
                 .WriteTo.Map("Prefix", "Reserve.csv", (prefix, config) =>
                 {
-                    config.WriteTo.File($"{prefix}", LogEventLevel.Verbose, "{Message}{NewLine}",
+                    config.File($"{prefix}", LogEventLevel.Verbose, "{Message}{NewLine}",
                         retainedFileCountLimit: 31,
                         fileSizeLimitBytes: 1024 * 1024 * 1024
                     );
