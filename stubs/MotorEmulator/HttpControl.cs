@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 namespace MotorEmulator
 {
     /// <summary>
-    /// Listens on 127.0.0.1 (args[2], default 8080). Every request gets 200 OK with an empty body;
+    /// Listens on 127.0.0.1 and ::1 (args[2], default 8080). Every request gets 200 OK with an empty body;
     /// after answering GET /terminate the emulator exits with code 0.
     /// </summary>
     static class HttpControl
@@ -20,6 +20,22 @@ namespace MotorEmulator
             TcpListener listener = new TcpListener(IPAddress.Loopback, args.Length > 2 ? int.Parse(args[2]) : 8080);
             listener.Start();
             Console.WriteLine("HTTP control on localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+            Accept(listener);
+            // Windows resolves localhost to ::1 first, and a refused ::1 connection there outlasts
+            // KillEmulator's 100 ms HEAD; a machine without ::1 is served on 127.0.0.1 alone.
+            try
+            {
+                TcpListener listener6 = new TcpListener(IPAddress.IPv6Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
+                listener6.Start();
+                Accept(listener6);
+            }
+            catch (SocketException)
+            {
+            }
+        }
+
+        private static void Accept(TcpListener listener)
+        {
             _ = Task.Run(async () =>
             {
                 while (true)
