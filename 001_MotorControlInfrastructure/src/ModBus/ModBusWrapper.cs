@@ -275,7 +275,12 @@ namespace MotorControl.Infrastructure.ModBus
                 int[] values = Use(client => client.ReadHoldingRegisters(registerIndex, numRead));
                 for (int i = 0; i < values.Length; i++)
                 {
-                    _values[registerIndex + i] = _device[registerIndex + i] = (ushort)values[i];
+                    // A value staged by a setter waits for its write; a poll in between keeps it.
+                    if (_values[registerIndex + i] == _device[registerIndex + i])
+                    {
+                        _values[registerIndex + i] = (ushort)values[i];
+                    }
+                    _device[registerIndex + i] = (ushort)values[i];
                 }
                 return values;
             }
@@ -348,9 +353,17 @@ namespace MotorControl.Infrastructure.ModBus
 
         private void WriteChanged(RegisterIndex[] registers)
         {
-            foreach (RegisterIndex register in registers)
+            try
             {
-                WriteCheckRegister(register, _values[(int)register], _device[(int)register]);
+                foreach (RegisterIndex register in registers)
+                {
+                    WriteCheckRegister(register, _values[(int)register], _device[(int)register]);
+                }
+            }
+            finally
+            {
+                // Whatever was staged and not written gives way to the drive's values again.
+                Array.Copy(_device, _values, _values.Length);
             }
         }
 

@@ -112,7 +112,10 @@ namespace MotorControl.Tests.Infrastructure
                 model.ConstantSpeed2 = 800;
                 model.SelectedIndexRTUBaudRate = 6;
 
-                modBus.MapOver(model).WriteAllRegisters();
+                IModBusWrapper mapped = modBus.MapOver(model);
+                // A poll between Apply's mapping and its writes must not lose the edits.
+                Assert.Equal(ModbusStatuses.ReadSuccess, modBus.ReadAllRegisters(true));
+                mapped.WriteAllRegisters();
 
                 Assert.Equal(new ushort[] { 150, 1225, 50, 1300, 60, 45, 300 }, emulator.ReadRegisters(1101, 7));
                 Assert.Equal(new ushort[] { 1, 2 }, emulator.ReadRegisters(1201, 2));
