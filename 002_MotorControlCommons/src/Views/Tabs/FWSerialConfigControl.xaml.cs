@@ -91,6 +91,7 @@ namespace MotorControl.Commons.Views.Tabs
         public int _cachedComPort = -1;
         public int _cachedBaudRate = 4;
         public int _cachedParity = 1;
+        public int _cachedStopBits = 0;
         public int _cachedUnitIdentifier = 247;
 
         /// <summary>
@@ -214,6 +215,7 @@ namespace MotorControl.Commons.Views.Tabs
             _cachedComPort = SelectedIndexComPort;
             _cachedBaudRate = SelectedIndexBaudRate;
             _cachedParity = SelectedIndexParity;
+            _cachedStopBits = SelectedIndexStopBits;
             _cachedUnitIdentifier = UnitIdentifier;
 
 
@@ -239,6 +241,7 @@ namespace MotorControl.Commons.Views.Tabs
             SelectedIndexComPort = _cachedComPort;
             SelectedIndexBaudRate = _cachedBaudRate;
             SelectedIndexParity = _cachedParity;
+            SelectedIndexStopBits = _cachedStopBits;
             UnitIdentifier = _cachedUnitIdentifier;
             _messages.To.FirmwareUpdate.RevertCheck();
             ClosePopup();

@@ -97,6 +97,7 @@ namespace MotorControl.Commons.Views.Tabs
         public int _cachedComPort = -1;
         public int _cachedBaudRate = 4;
         public int _cachedParity = 1;
+        public int _cachedStopBits = 0;
         public int _cachedUnitIdentifierStart = 247;
         public int _cachedUnitIdentifierStop = 247;
 
@@ -230,6 +231,7 @@ namespace MotorControl.Commons.Views.Tabs
             _cachedComPort = SelectedIndexComPort;
             _cachedBaudRate = SelectedIndexBaudRate;
             _cachedParity = SelectedIndexParity;
+            _cachedStopBits = SelectedIndexStopBits;
             _cachedUnitIdentifierStart = UnitIdentifierStart;
             _cachedUnitIdentifierStop = UnitIdentifierStop;
 
@@ -256,6 +258,7 @@ namespace MotorControl.Commons.Views.Tabs
             SelectedIndexComPort = _cachedComPort;
             SelectedIndexBaudRate = _cachedBaudRate;
             SelectedIndexParity = _cachedParity;
+            SelectedIndexStopBits = _cachedStopBits;
             UnitIdentifierStart = _cachedUnitIdentifierStart;
             UnitIdentifierStop = _cachedUnitIdentifierStop;
             _messages.To.FirmwareUpdate.RevertCheck();
