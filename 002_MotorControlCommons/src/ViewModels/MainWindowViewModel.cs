@@ -378,7 +378,7 @@ namespace MotorControl.Commons.ViewModels
                 // reconnecting.
                 StopLogging();
 
-                _messages.To.StatusBar.UpdateData(IsMotorConnected).Tabs.UpdateConnectionState(IsMotorConnected, _protocol, IsAFEHardware);
+                _messages.To.StatusBar.UpdateData(IsMotorConnected).Tabs.UpdateConnectionState(IsMotorConnected, _protocol, Globals.AFE_project);
 
                 if (IsMotorConnected)
                 {
@@ -405,7 +405,7 @@ namespace MotorControl.Commons.ViewModels
                         {
                             IsMotorConnected = false;
                             ModBusLostConnectionHandle();
-                            _messages.To.StatusBar.UpdateData(IsMotorConnected).Tabs.UpdateConnectionState(IsMotorConnected, _protocol, IsAFEHardware);
+                            _messages.To.StatusBar.UpdateData(IsMotorConnected).Tabs.UpdateConnectionState(IsMotorConnected, _protocol, Globals.AFE_project);
                         }
                     }
                 }
@@ -1142,7 +1142,7 @@ namespace MotorControl.Commons.ViewModels
                     _messages.To.MotorConnection.UpdateConnectionState(ConnectionStatus.Disconnected, _protocol, _address, null, null, null);
                 }
 
-                _messages.To.StatusBar.UpdateData(connected).Tabs.UpdateConnectionState(connected, _protocol, IsAFEHardware);
+                _messages.To.StatusBar.UpdateData(connected).Tabs.UpdateConnectionState(connected, _protocol, Globals.AFE_project);
             }
             catch (Exception ex)
             {
@@ -1706,11 +1706,6 @@ namespace MotorControl.Commons.ViewModels
         private ILogger _logger;
         private ILogger _saveStateLogger;
         private IModBusWrapper _modBus;
-        /// <summary>
-        /// AFE hardware as the state logging decides it: an AFE CIM with the AFE present, or an
-        /// AFE project.
-        /// </summary>
-        private bool IsAFEHardware => _modBus.HardwareIDCIM == Globals.AFECIMHardwareID && _modBus.AFEPresent == 1 || Globals.AFE_project;
         private DateTime _loggerStart;
         private ModBusStateLogging _logHelper;
         private ModBusStateLogging _saveStateHelper;
