@@ -14,13 +14,7 @@ namespace MotorControl.Core.Models.IPCPipeModels
         ConnectionState,
         Message,
         Progress,
-        Completed,
-
-        // Names used by the older parent copy (001 FirmwareApi); the value crosses the pipe as a number.
-        UpdateConnectionStatus = ConnectionState,
-        SendMessage = Message,
-        UpdateProgress = Progress,
-        UpdateCompleted = Completed
+        Completed
     };
 
     /// <summary>
@@ -31,8 +25,6 @@ namespace MotorControl.Core.Models.IPCPipeModels
         Connect,
         Upload,
         Cancel,
-        ConnectToMotorHost = Connect,
-        Update = Upload,
         Quit = Cancel
     };
 }
