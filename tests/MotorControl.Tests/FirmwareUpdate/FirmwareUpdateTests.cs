@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Pipes;
 using System.Threading.Tasks;
-using MotorControl.Core.Enums;
+using MotorControl.Commons.Services;
 using MotorControl.Core.Models.IPCPipeModels;
 using MotorControl.Tests.TestSupport;
 using Newtonsoft.Json;
@@ -13,10 +13,9 @@ namespace MotorControl.Tests.FirmwareUpdate
 {
     /// <summary>
     /// 007 started as the engineering program starts it (002 Services/FirmwareApi.cs): two anonymous
-    /// pipes, the handles as its arguments. Its device is the emulator's firmware port, which must
+    /// pipes, the handles as its arguments, and FirmwareApi's own request lines. Its device is the emulator's firmware port, which must
     /// be 127.0.0.1:1000 (fixed in Firmware.cs; binding it needs root on Linux, as the tests run).
     /// </summary>
-    [Collection("Firmware port")]
     public class FirmwareUpdateTests
     {
         internal sealed class Child : IDisposable
@@ -38,14 +37,10 @@ namespace MotorControl.Tests.FirmwareUpdate
                 reader = new StreamReader(fromChild);
             }
 
+            /// <summary>The line exactly as the program's FirmwareApi writes it.</summary>
             public void Send(ParentProcessRequest request)
             {
-                SendLine(JsonConvert.SerializeObject(request));
-            }
-
-            public void SendLine(string line)
-            {
-                writer.WriteLine(line);
+                writer.WriteLine(FirmwareApi.ToLine(request));
             }
 
             public ChildProcessRequest Next()
@@ -57,7 +52,7 @@ namespace MotorControl.Tests.FirmwareUpdate
 
             public ChildProcessRequest Connect()
             {
-                Send(new ParentProcessRequest { Command = ParentProcessRequestCommand.Connect, Ip = "127.0.0.1", Protocol = Protocol.TCP });
+                Send(FirmwareApi.ConnectRequest("127.0.0.1"));
                 return Next();
             }
 
@@ -78,11 +73,7 @@ namespace MotorControl.Tests.FirmwareUpdate
             File.WriteAllBytes(Path.Combine(dir.Path, "kernel.bin"), new byte[kernelBytes]);
             File.WriteAllBytes(Path.Combine(dir.Path, "inv.bin"), new byte[invBytes]);
             Assert.True(child.Connect().Connected);
-            child.Send(new ParentProcessRequest
-            {
-                Command = ParentProcessRequestCommand.Upload,
-                Files = new FilePathes { Kernel = Path.Combine(dir.Path, "kernel.bin"), INV = Path.Combine(dir.Path, "inv.bin"), CIM = cim }
-            });
+            child.Send(FirmwareApi.UploadRequest(Path.Combine(dir.Path, "inv.bin"), Path.Combine(dir.Path, "kernel.bin"), cim));
             for (ChildProcessRequest message = child.Next(); message.Type != ChildProcessRequestType.Completed; message = child.Next())
             {
                 Assert.False(message.Message?.StartsWith("ERROR") == true, message.Message);

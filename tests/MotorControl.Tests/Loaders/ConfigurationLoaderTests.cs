@@ -1,4 +1,5 @@
 using System;
+using MotorControl.Commons.ViewModels.Tabs;
 using MotorControl.Tests.TestSupport;
 using Xunit;
 
@@ -18,7 +19,9 @@ namespace MotorControl.Tests.Loaders
         {
             using (WorkDir dir = new WorkDir().Write("Gen4AppConfigFile.txt", Config).CopyIn("Loaders/Data/fsf_sample.txt"))
             {
-                return ProgramRunner.Run(Program, dir.Path, Timeout, "-tcp:address=127.0.0.1;port=" + emulator.Port, function, "fsf_sample.txt");
+                // The command line as the firmware tab's view model builds it for a TCP address.
+                string[] arguments = Assert.Single(FirmwareUpdateViewModel.LoaderArguments("127.0.0.1:" + emulator.Port, "", null, null, null, "", "", false, function, "fsf_sample.txt"));
+                return ProgramRunner.Run(Program, dir.Path, Timeout, arguments);
             }
         }
 
