@@ -29,14 +29,11 @@ namespace Microsoft.Xaml.Behaviors
     {
     }
 
-    /// <summary>Executes Command with CommandParameter when its trigger fires, if CanExecute allows it.</summary>
+    /// <summary>Executes Command when its trigger fires, if CanExecute allows it.</summary>
     public sealed class InvokeCommandAction : Interactivity.TriggerAction<DependencyObject>
     {
         public static readonly DependencyProperty CommandProperty =
             DependencyProperty.Register(nameof(Command), typeof(ICommand), typeof(InvokeCommandAction));
-
-        public static readonly DependencyProperty CommandParameterProperty =
-            DependencyProperty.Register(nameof(CommandParameter), typeof(object), typeof(InvokeCommandAction));
 
         public ICommand Command
         {
@@ -44,18 +41,12 @@ namespace Microsoft.Xaml.Behaviors
             set { SetValue(CommandProperty, value); }
         }
 
-        public object CommandParameter
-        {
-            get { return GetValue(CommandParameterProperty); }
-            set { SetValue(CommandParameterProperty, value); }
-        }
-
         protected override void Invoke(object parameter)
         {
             var command = Command;
-            if (command != null && command.CanExecute(CommandParameter))
+            if (command != null && command.CanExecute(null))
             {
-                command.Execute(CommandParameter);
+                command.Execute(null);
             }
         }
     }

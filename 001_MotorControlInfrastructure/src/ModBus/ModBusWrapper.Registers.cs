@@ -11,7 +11,8 @@ namespace MotorControl.Infrastructure.ModBus
     /// </summary>
     public partial class ModBusWrapper
     {
-        // No register: the connection as Connect made it, and flags that the callers set and clear.
+        // No register: the connection as Connect made it, and a flag the caller reads and clears
+        // (the code shows no rule for setting UpdateMotorSettings, so nothing here sets it).
         public bool UpdateMotorSettings { get; set; }
         public Protocol current_protocol { get; private set; }
         public string current_address { get; private set; }
