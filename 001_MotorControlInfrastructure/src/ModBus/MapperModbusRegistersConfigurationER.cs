@@ -33,8 +33,9 @@ namespace MotorControl.Infrastructure.ModBus
                 .Map(r => r.FanCIMFanThresholdTempRising).To(e => e.CIMFanThresholdTempRising)
                 .Map(r => r.FanCIMFanThresholdTempFalling).To(e => e.CIMFanThresholdTempFalling);
 
-            // Back over the registers. The model limits are the drive's own and are not written;
-            // a reload request goes to the flag that the caller tests after WriteAllERRegisters.
+            // Back over the registers. The model limits are the drive's own and are not written, nor
+            // are the CIM fan settings, which no engineering page edits; a reload request goes to
+            // the flag that the caller tests after WriteAllERRegisters.
             WhenMapping.From<EngineeringRestricted>().To<IModBusRegisters>()
                 .Map(e => e.SelectedIndexEnableFoldback).To(r => r.EnableFoldbackInputSource)
                 .Map(e => e.SelectedIndexUseRTDTempSensor).To(r => r.UseRTDTempSensor)
@@ -49,9 +50,6 @@ namespace MotorControl.Infrastructure.ModBus
                 .Map(e => e.SelectedIndexTestMaskFaults).To(r => r.TestMaskFaults)
                 .Map(e => e.SpeedMotorTypeMin).To(r => r.LimitsSpeedMotorTypeMin)
                 .Map(e => e.SpeedMotorTypeMax).To(r => r.LimitsSpeedMotorTypeMax)
-                .Map(e => e.SelectedIndexEnableCIMFans).To(r => r.FanCIMFansEnable)
-                .Map(e => e.CIMFanThresholdTempRising).To(r => r.FanCIMFanThresholdTempRising)
-                .Map(e => e.CIMFanThresholdTempFalling).To(r => r.FanCIMFanThresholdTempFalling)
                 .Map(e => e.ReloadFactoryDefaults).To(r => r.Original_ReloadFactoryDefaults);
         }
     }

@@ -1,6 +1,7 @@
 namespace MotorControl.Infrastructure.ModBus
 {
     using MotorControl.Core.Enums;
+    using System;
 
     /// <summary>
     /// The register properties of ModBusWrapper. Each one reads, or stages, its register in the
@@ -41,7 +42,21 @@ namespace MotorControl.Infrastructure.ModBus
         public bool HasActiveWarnings => WarningBits != 0;
 
         // Commands, written to the drive at once, and the readbacks of what the drive applied.
-        public bool MotorRunEnable { get => Bool(RegisterIndex.StartStopValue); set => WriteRegister(RegisterIndex.StartStopValue, value ? 1 : 0); }
+        public bool MotorRunEnable
+        {
+            get => Bool(RegisterIndex.StartStopValue);
+            set
+            {
+                try
+                {
+                    WriteRegister(RegisterIndex.StartStopValue, value ? 1 : 0);
+                }
+                catch (Exception) when (!value && !Connected)
+                {
+                    // No link open (none made, or the drive gone): nothing runs, so a Stop has nothing to stop.
+                }
+            }
+        }
         public Rotation MotorDirection { get => (Rotation)Int(RegisterIndex.MotorDirectionValue); set => WriteRegister(RegisterIndex.MotorDirectionValue, (int)value); }
         public int MotorSpeedSetting { get => Int(RegisterIndex.MotorSpeedValue); set => WriteRegister(RegisterIndex.MotorSpeedValue, value); }
         public bool MotorEnableReadback => Bool(RegisterIndex.StartStopActual);

@@ -170,6 +170,42 @@ namespace MotorControl.Tests.Infrastructure
             }
         }
 
+        /// <summary>An untouched ER Apply: no engineering page edits the CIM fan settings, so they stay as the drive had them.</summary>
+        [Fact]
+        public void MapEROverThenWriteAllERRegisters_LeavesTheFanRegistersAsTheDriveHadThem()
+        {
+            using (Emulator emulator = new Emulator())
+            {
+                emulator.WriteRegister(8651, 1);
+                emulator.WriteRegister(8653, 55);
+                emulator.WriteRegister(8654, 45);
+                ModBusWrapper modBus = Connect(emulator);
+
+                modBus.MapEROver(new EngineeringRestricted()).WriteAllERRegisters();
+
+                Assert.Equal(new ushort[] { 1, 0, 55, 45 }, emulator.ReadRegisters(8651, 4));
+            }
+        }
+
+        /// <summary>
+        /// MainWindowViewModel writes Stop before each disconnect, also with no link open (never
+        /// made, or the drive gone): there is nothing to stop, so it does not throw. Start does.
+        /// </summary>
+        [Fact]
+        public void MotorRunEnable_StopWithNoLinkOpen_DoesNothing_StartThrows()
+        {
+            ModBusWrapper modBus = new ModBusWrapper();
+            modBus.MotorRunEnable = false;
+            Assert.Throws<System.InvalidOperationException>(() => modBus.MotorRunEnable = true);
+
+            using (Emulator emulator = new Emulator())
+            {
+                modBus = Connect(emulator);
+                emulator.Stop();
+                modBus.MotorRunEnable = false;
+            }
+        }
+
         [Theory]
         [InlineData(Protocol.TCP)]
         [InlineData(Protocol.Serial)]

@@ -135,6 +135,8 @@ namespace MotorControl.Commons.ViewModels.Tabs
             {
                 CIMVersion = $"{modBus.DeviceFWVersionCimMajor}.{modBus.DeviceFWVersionCimMinor}";
             }
+            InverterBuild = modBus.DeviceFWVersionInvBuild.ToString();
+            CIMBuild = modBus.DeviceFWVersionCimBuild.ToString();
             // Frame size is padded to three digits and its first two are kept, so 215 gives 21 and
             // 7 gives 00; horsepower and speed are padded to four. Frame 215, 10 hp, 1800 rpm and
             // 480 V give "AE21-0010-1800-480".

@@ -55,8 +55,8 @@ namespace MotorControl.Commons.Views.Tabs.EngineeringRestricted
 
         #region -- MVVM --
         /// <summary>
-        /// Any mode not listed here, SetDefaultValues among them, reaches the default branch and
-        /// throws; the model must implement IEROperationType for the casts to succeed.
+        /// Any mode not listed here reaches the default branch and throws; the model must
+        /// implement IEROperationType for the casts to succeed.
         /// </summary>
         private void MessageHandler(MessageToEngineeringRestrictedControls message)
         {
@@ -82,6 +82,9 @@ namespace MotorControl.Commons.Views.Tabs.EngineeringRestricted
                     break;
                 case MessageParametersMode.SetValidation:
                     Revalidate();
+                    break;
+                case MessageParametersMode.SetDefaults:
+                    // As in the other panels, the code holds no default for this choice.
                     break;
                 default:
                     throw new ArgumentOutOfRangeException("Model");

@@ -48,8 +48,9 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
             Messenger.Default.Register<MessageToParameterSettingsControls>(this,MessageHandler,false);
             Messenger.Default.Register<MessageToParameterSettingsControls_SpeedUserBoundariesChanged>(this,SpeedUserBoundariesChanged,false);
             
-            // The AO1 list is chosen once per instance. The index scaling by 4 in MessageHandler
-            // assumes that the short external list is shown whenever Internal_Use is false.
+            // The AO1 list is chosen once per instance. The index scaling by 4 (on load and in
+            // SetModelWithControlValues) assumes that the short external list is shown whenever
+            // Internal_Use is false.
             if (Globals.Internal_Use)
             {
                 Dispatcher.Invoke(new UIDelegate(delegate
@@ -121,18 +122,29 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
                         })
                     );
 
+                    var loaded = (ITerminalSettings)message.Model;
                     if (!Globals.Internal_Use)
                     {
                         // Integer division maps the full-list index 4 ("10V (for Potentiometer)"
                         // in AO1Functions_Internal) to 1, the same entry in the two-item external
                         // list. It also maps 0 ("Speed") to 0. Indices 1 to 3 would also fall to
                         // 0, and 5 would become 1.
-                        SelectedIndexAO1Function /= 4;
+                        loaded.SelectedIndexAO1Function /= 4;
+
+                        // The full-list "Speed Override" (4) is index 3 in the customer DO lists.
+                        if (loaded.SelectedIndexDO1Function == 4)
+                        {
+                            loaded.SelectedIndexDO1Function = 3;
+                        }
+                        if (loaded.SelectedIndexDO2Function == 4)
+                        {
+                            loaded.SelectedIndexDO2Function = 3;
+                        }
                     }
 
                     // Copies the model's values onto this control, then sets the five speed ranges
                     // and defaults from the additional model.
-                    UpdateData((ITerminalSettings)message.Model, (ITerminalSettingsAdditional)message.AdditionalModel);
+                    UpdateData(loaded, (ITerminalSettingsAdditional)message.AdditionalModel);
 
                     // The AI1 stop min and max settings are shown only when the cached CIM
                     // firmware passes the Gen41 compatibility check.
@@ -152,25 +164,6 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
                     SetDefaults();
                     break;
                 case MessageParametersMode.SetValidState:
-                    if (!Globals.Internal_Use)
-                    {
-                        // Reverses the scaling done on load, so the value handed on is a full-list
-                        // index. The external index 1 becomes 4 and 0 stays 0.
-                        SelectedIndexAO1Function *= 4;
-
-                        // The customer DO lists hold "Speed Override" at index 3, while the full
-                        // GEN4 lists hold it at index 4. This turns the shown index back into the
-                        // full-list index. Other indices are the same in both lists.
-                        if (SelectedIndexDO1Function == 3)
-                        {
-                            SelectedIndexDO1Function = 4;
-                        }
-                        if (SelectedIndexDO2Function == 3)
-                        {
-                            SelectedIndexDO2Function = 4;
-                        }
-                    }
-
                     // With firmware older than the Gen41 check the override row is hidden, so its
                     // value is forced to the minimum. The cast to int truncates, so 300.7 becomes
                     // 300.
@@ -401,16 +394,39 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
 
         private void SetDefaults()
         {
-
+            ConstantSpeed1 = ConstantSpeed1Default;
+            ConstantSpeed2 = ConstantSpeed2Default;
+            ConstantSpeed3 = ConstantSpeed3Default;
+            ConstantSpeed4 = ConstantSpeed4Default;
+            OverrideSpeed = OverrideSpeedDefault;
         }
 
         /// <summary>
         /// AgileMapper maps only the ITerminalSettings members of this control over the existing
-        /// model, overwriting values on that same object.
+        /// model, overwriting values on that same object. In customer mode the model gets the
+        /// full-list indices, as the drive and a saved settings file hold them.
         /// </summary>
         private void SetModelWithControlValues(ITerminalSettings model)
         {
             Mapper.Map<ITerminalSettings>(this).Over<ITerminalSettings>(model);
+            if (!Globals.Internal_Use)
+            {
+                // Reverses the scaling done on load, so the value handed on is a full-list
+                // index. The external index 1 becomes 4 and 0 stays 0.
+                model.SelectedIndexAO1Function *= 4;
+
+                // The customer DO lists hold "Speed Override" at index 3, while the full
+                // GEN4 lists hold it at index 4. This turns the shown index back into the
+                // full-list index. Other indices are the same in both lists.
+                if (model.SelectedIndexDO1Function == 3)
+                {
+                    model.SelectedIndexDO1Function = 4;
+                }
+                if (model.SelectedIndexDO2Function == 3)
+                {
+                    model.SelectedIndexDO2Function = 4;
+                }
+            }
         }
 
         /// <summary>
@@ -778,7 +794,7 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
         }
 
         /// <summary>
-        /// Set in UpdateData to the user minimum for each speed.
+        /// Set in UpdateData to the user minimum for each speed; SetDefaults puts them in the speeds.
         /// </summary>
         public decimal ConstantSpeed1Default { get; set; }
         public decimal ConstantSpeed2Default { get; set; }
