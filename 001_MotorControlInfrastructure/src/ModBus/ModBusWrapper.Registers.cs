@@ -51,7 +51,7 @@ namespace MotorControl.Infrastructure.ModBus
                 {
                     WriteRegister(RegisterIndex.StartStopValue, value ? 1 : 0);
                 }
-                catch (Exception) when (!value && !Connected)
+                catch (Exception) when (!value && !(_client?.Connected ?? false))
                 {
                     // No link open (none made, or the drive gone): nothing runs, so a Stop has nothing to stop.
                 }

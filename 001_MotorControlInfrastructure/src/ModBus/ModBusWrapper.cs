@@ -110,14 +110,11 @@ namespace MotorControl.Infrastructure.ModBus
 
         public string LastError { get; private set; }
 
-        public bool Connected
-        {
-            get
-            {
-                ModbusClient client = _client;
-                return client != null && client.Connected;
-            }
-        }
+        /// <summary>
+        /// From a successful Connect to Disconnect, also once the drive has gone: reads and writes
+        /// then fail, and a disconnect still closes the link as usual.
+        /// </summary>
+        public bool Connected => _client != null;
 
         /// <summary>
         /// TCP: address is the drive's IP ("host:port" for another port than 502). Serial: address

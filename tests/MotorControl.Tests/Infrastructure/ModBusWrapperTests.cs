@@ -203,6 +203,8 @@ namespace MotorControl.Tests.Infrastructure
                 modBus = Connect(emulator);
                 emulator.Stop();
                 modBus.MotorRunEnable = false;
+                // Still open until Disconnect, so DisposeAll closes it without the lost-connection alert.
+                Assert.True(modBus.Connected);
             }
         }
 
