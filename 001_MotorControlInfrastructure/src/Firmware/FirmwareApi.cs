@@ -123,53 +123,62 @@ namespace MotorControl.Infrastructure.Firmware
         {
             // Pipes are closed before the kill; this requires StartProcess to have run, since the
             // fields are otherwise null.
+            _writeStream?.Dispose();
+            _readStream?.Dispose();
             _writerPipe.Dispose();
             _readerPipe.Dispose();
             KillProcess();
+            _process.Dispose();
         }
 
         /// <summary>
-        /// Reads one JSON object per line until the pipe closes, then raises ApiUnexpectedlyClosed,
-        /// also after a normal exit or Dispose.
+        /// Reads one JSON object per line until the pipe closes or a line cannot be read or parsed,
+        /// then raises ApiUnexpectedlyClosed, also after a normal exit or Dispose.
         /// </summary>
         private Task StartReading()
         {
             return Task.Run(async () =>
             {
                 string line;
-                while ((line = await _readStream.ReadLineAsync()) != null)
+                try
                 {
-                    var childRequest = JsonConvert.DeserializeObject<ChildProcessRequest>(line);
-
-                    // Events are marshalled to the WPF dispatcher so handlers can touch UI;
-                    // BeginInvoke keeps the reader from blocking on the UI thread.
-                    Application.Current.Dispatcher.BeginInvoke(new Action(() => 
+                    while ((line = await _readStream.ReadLineAsync()) != null)
                     {
-                        switch (childRequest.Type)
+                        var childRequest = JsonConvert.DeserializeObject<ChildProcessRequest>(line);
+
+                        // Events are marshalled to the WPF dispatcher so handlers can touch UI;
+                        // BeginInvoke keeps the reader from blocking on the UI thread.
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() => 
                         {
-                            case ChildProcessRequestType.UpdateConnectionStatus:
-                                // Invoke is called without a null check, so a handler must be
-                                // subscribed for every event before StartProcess.
-                                ConnectionChanged.Invoke(childRequest.Connected);
-                                break;
-                            case ChildProcessRequestType.SendMessage:
-                                MessageReceived.Invoke(childRequest.Message);
-                                break;
-                            case ChildProcessRequestType.UpdateProgress:
-                                // UpdateProgress messages must carry both Task and Progress, or
-                                // .Value throws on the UI thread.
-                                ProgressChanged.Invoke(childRequest.Task.Value, childRequest.Progress.Value);
-                                break;
-                            case ChildProcessRequestType.UpdateCompleted:
-                                Completed.Invoke();
-                                break;
-                            default:
-                                break;
-                        }
-                    }));
+                            switch (childRequest.Type)
+                            {
+                                case ChildProcessRequestType.UpdateConnectionStatus:
+                                    // Invoke is called without a null check, so a handler must be
+                                    // subscribed for every event before StartProcess.
+                                    ConnectionChanged.Invoke(childRequest.Connected);
+                                    break;
+                                case ChildProcessRequestType.SendMessage:
+                                    MessageReceived.Invoke(childRequest.Message);
+                                    break;
+                                case ChildProcessRequestType.UpdateProgress:
+                                    // UpdateProgress messages must carry both Task and Progress, or
+                                    // .Value throws on the UI thread.
+                                    ProgressChanged.Invoke(childRequest.Task.Value, childRequest.Progress.Value);
+                                    break;
+                                case ChildProcessRequestType.UpdateCompleted:
+                                    Completed.Invoke();
+                                    break;
+                                default:
+                                    break;
+                            }
+                        }));
+                    }
+                }
+                catch (Exception)
+                {
                 }
 
-                // will happen when pipe is closed
+                // will happen when pipe is closed or a line cannot be read or parsed
                 ApiUnexpectedlyClosed.Invoke();
             });
         }
