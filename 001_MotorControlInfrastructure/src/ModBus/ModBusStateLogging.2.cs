@@ -1406,7 +1406,7 @@ namespace MotorControl.Infrastructure.ModBus
             }
             if (Compatibility.CheckCIMCompatibility(modBus.HardwareIDCIM, modBus.DeviceFWVersionCimMajor, modBus.DeviceFWVersionCimMinor, modBus.DeviceFWVersionCimBuild, Globals.ERReg1AddedCIMMajor, Globals.ERReg1AddedCIMMinor, Globals.Gen41AFECIMMajor, Globals.Gen41AFECIMMinor))
             {
-                ParametersUpdate = Convert.ToString(modBus.MotorParamsUpdated);
+                ParametersUpdate = Convert.ToString(modBus.ParametersUpdate);
                 if (modBus.EnableDcBusComp >= 0 && modBus.EnableDcBusComp < Globals.Enables.Length)
                 {
                     EnableDcBusComp = Globals.Enables[modBus.EnableDcBusComp];
