@@ -1122,7 +1122,7 @@ namespace MotorControl.Infrastructure.ModBus
                 if (Compatibility.CheckCIMCompatibility(modBus.DeviceFWVersionCimMajor, modBus.DeviceFWVersionCimMinor,
                     Globals.ERReg1AddedCIMMajor, Globals.ERReg1AddedCIMMinor, modBus.DeviceFWVersionCimBuild) == true)
                 {
-                    parametersUpdateString = modBus.MotorParamsUpdated.ToString();
+                    parametersUpdateString = modBus.ParametersUpdate.ToString();
                     if (modBus.EnableDcBusComp >= 0 && modBus.EnableDcBusComp < myListDisableEnable.Length)
                     {
                         enableDcBusCompString = myListDisableEnable[modBus.EnableDcBusComp];
