@@ -4,8 +4,8 @@
  * or to upload the INV, kernel and CIM files are serialized and written to the outgoing pipe. A
  * background loop reads the child's replies, deserializes them and raises the matching event on
  * the WPF dispatcher. StartProcess must run before any request, because it creates the pipes and
- * streams the other methods use; the end of the incoming stream is reported through
- * ApiUnexpectedlyClosed.
+ * streams the other methods use; the end of the incoming stream, or a read or reply that
+ * fails, is reported through ApiUnexpectedlyClosed.
  */
 using MotorControl.Commons.Popups;
 using MotorControl.Core.Enums;
@@ -84,7 +84,7 @@ namespace MotorControl.Commons.Services
             _writeStream = new(_writerPipe) { AutoFlush = true };
             _readStream = new(_readerPipe);
 
-            StartReading();
+            StartReading().ContinueWith(t => { _ = t.Exception; ApiUnexpectedlyClosed(); }, TaskContinuationOptions.OnlyOnFaulted);
         }
 
         public void KillProcess()
@@ -146,9 +146,14 @@ namespace MotorControl.Commons.Services
         /// </summary>
         public void Dispose()
         {
-            _writerPipe.Dispose();
-            _readerPipe.Dispose();
-            KillProcess();
+            _writeStream?.Dispose();
+            _readStream?.Dispose();
+            _writerPipe?.Dispose();
+            _readerPipe?.Dispose();
+            if (IsProcessStarted)
+                KillProcess();
+            _process?.Dispose();
+            _process = null;
         }
 
         /// <summary>
