@@ -44,9 +44,9 @@ namespace MotorControl.Commons {
             }
 
             if ((bool)e.NewValue) {
-                _tabControl.SetValue(Grid.ColumnSpanProperty, 1);
+                _tabControl?.SetValue(Grid.ColumnSpanProperty, 1);
             } else {
-                _tabControl.SetValue(Grid.ColumnSpanProperty, 3);
+                _tabControl?.SetValue(Grid.ColumnSpanProperty, 3);
             }
         }
 
@@ -55,7 +55,7 @@ namespace MotorControl.Commons {
                 d = LogicalTreeHelper.GetParent(d);
                 // Compares the exact type, so subclasses of ContentControl such as Window are
                 // passed over and the walk goes on upward.
-                if (d.GetType() == typeof(ContentControl)) {
+                if (d != null && d.GetType() == typeof(ContentControl)) {
                     return d;
                 }
             }
