@@ -8,7 +8,6 @@
  * and the firmware version decides which expanders count.
  */
 using System;
-using System.Globalization;
 using System.Linq;
 using AgileObjects.AgileMapper;
 using GalaSoft.MvvmLight.Messaging;
@@ -186,15 +185,14 @@ namespace MotorControl.Commons.ViewModels.EngineeringRestricted
       }
 
       /// <summary>
-      /// The version is major plus "0." followed by minor, so major 1 and minor 2 give 1.2. Below
+      /// The version is compared as major, then minor, so 1.10 is newer than 1.3. Below
       /// 1.3, only expanders 1, 2, 3, 5, 6 and 7 are checked. When every checked expander is open
       /// while the all-flag is off, or all are closed while it is on, the flag is toggled, which
       /// sets all nine.
       /// </summary>
       public void CheckExpandedAll()
       {
-         string k = "0." + _modBus.DeviceFWVersionCimMinor.ToString();
-         if ((_modBus.DeviceFWVersionCimMajor + Convert.ToDouble(k, CultureInfo.InvariantCulture)) >= 1.3)
+         if (_modBus.DeviceFWVersionCimMajor > 1 || (_modBus.DeviceFWVersionCimMajor == 1 && _modBus.DeviceFWVersionCimMinor >= 3))
          {
             if ((_isExpanded1 && _isExpanded2 && _isExpanded3 && _isExpanded4 && _isExpanded5 && _isExpanded6 && _isExpanded7 && _isExpanded8 && _isExpanded9 && !_isExpandedAll) ||
                (!_isExpanded1 && !_isExpanded2 && !_isExpanded3 && !_isExpanded4 && !_isExpanded5 && !_isExpanded6 && !_isExpanded7 && !_isExpanded8 && !_isExpanded9 && _isExpandedAll) )
