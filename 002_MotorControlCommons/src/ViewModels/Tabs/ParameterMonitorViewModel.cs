@@ -182,7 +182,7 @@ namespace MotorControl.Commons.ViewModels.Tabs
         /// </summary>
         public void CheckExpandedAll()
         {
-            if (_isExpanded1 && _isExpanded2 && _isExpanded3 && _isExpanded5 && _isExpanded6)
+            if (_isExpanded1 && _isExpanded2 && _isExpanded3 && _isExpanded4 && _isExpanded5 && _isExpanded6)
             {
                 // The guard prevents a second toggle while the master is already on, which is the
                 // case during the IsExpandedAll cascade itself.
@@ -197,7 +197,7 @@ namespace MotorControl.Commons.ViewModels.Tabs
 
             // Collapses the master only when it is currently on. The handler inverts the flag, so
             // calling it while the master is already off would turn it on instead.
-            if (!_isExpanded1 && !_isExpanded2 && !_isExpanded3 && !_isExpanded5 && !_isExpanded6 && _isExpandedAll)
+            if (!_isExpanded1 && !_isExpanded2 && !_isExpanded3 && !_isExpanded4 && !_isExpanded5 && !_isExpanded6 && _isExpandedAll)
             {
                 ExpandOrCollapseAllCommandHandler();
             }
