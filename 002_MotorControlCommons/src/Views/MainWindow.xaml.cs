@@ -186,6 +186,7 @@ namespace MotorControl.Commons.Views {
 
             EmulatorSetup();
 
+            MotorEmulatorProcess?.Dispose();
             MotorEmulatorProcess = new Process {
                 StartInfo = new ProcessStartInfo {
                     FileName = filename,
