@@ -36,7 +36,7 @@ namespace MotorControl.Commons.Views.MotorConnection.Configuration
         public int _UnitIdentifierAbsoluteMax = 0xF7;
         
 
-        private int _cachedComPort;
+        private int _cachedComPort = -1;
         private int _cachedBaudRate;
         private int _cachedParity;
         private int _cachedUnitIdentifier;
