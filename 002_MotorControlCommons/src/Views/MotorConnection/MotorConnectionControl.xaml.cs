@@ -266,6 +266,7 @@ namespace MotorControl.Commons.Views.MotorConnection
             Dispatcher.Invoke(() => {
                 this.portSlaveAddr.Visibility = Visibility.Visible;
                 this.baudRateParity.Visibility = Visibility.Visible;
+                baudParityRow.Height = new GridLength(1, GridUnitType.Star);
 
             });
         }
