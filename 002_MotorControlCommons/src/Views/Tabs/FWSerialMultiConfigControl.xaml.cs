@@ -274,12 +274,14 @@ namespace MotorControl.Commons.Views.Tabs
         {
             // get the currently selected com port in the Collection
             var comPort = ComPorts.ElementAtOrDefault(SelectedIndexComPort);
+            var cachedComPort = ComPorts.ElementAtOrDefault(_cachedComPort);
 
             // update the content of the list
             ComPorts.ClearAndPush(SerialPort.GetPortNames());
 
             // select the last selected com port if it is still in the updated ComPorts Collection
             SelectedIndexComPort = ComPorts.IndexOf(comPort);
+            _cachedComPort = ComPorts.IndexOf(cachedComPort);
         }
 
         public void ClosePopup()
