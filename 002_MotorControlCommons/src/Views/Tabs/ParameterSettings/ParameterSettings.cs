@@ -194,7 +194,8 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
                             // speed.
                             if(SkipSpeed1MaxValue >= MinSpeedValue && SkipSpeed2MaxValue >= MinSpeedValue)
                             {
-                                // Only the two endpoints of range 2 are tested, inclusively. For
+                                // The two endpoints of range 2 are tested inclusively, and a range 2
+                                // that encloses range 1 is also reported. For
                                 // example, with range 1 set to 1000–1200, a SkipSpeed2Min of 1100
                                 // or of exactly 1200 is reported.
                                 if(SkipSpeed2MinValue <= SkipSpeed1MaxValue && SkipSpeed2MinValue >= SkipSpeed1MinValue)
@@ -206,6 +207,11 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
                                 {
                                     if (num.Uid == "SkipSpeed2Max")
                                         invalidFields.Add("Skip Speed 2 Maximum inside Skip Speed 1 Min-Max Range");
+                                }
+                                if(SkipSpeed2MinValue < SkipSpeed1MinValue && SkipSpeed2MaxValue > SkipSpeed1MaxValue)
+                                {
+                                    if (num.Uid == "SkipSpeed2Min")
+                                        invalidFields.Add("Skip Speed 2 Min-Max Range encloses Skip Speed 1 Min-Max Range");
                                 }
                             }
                         }
