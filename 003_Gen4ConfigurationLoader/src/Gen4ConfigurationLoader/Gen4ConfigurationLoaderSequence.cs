@@ -62,19 +62,28 @@ namespace Gen4ConfigurationLoader
 				var CmdVar1Split = CmdVar1.Split(':', ';');
 				ConnectionType = CmdVar1Split[0];
 				ConnectionModifierCount = CmdVar1Split.Length - 1;
+				if (ConnectionModifierCount > 5)
+				{
+					ConsoleUtilities.ConsoleWriteLine("Incorrect command line parameters!", ConsoleColor.Red);
+					return 1;
+				}
 
 				// Availabe Connection Modifiers:
 				// -tcp:address=(string);port=(number)
 				// -rtu:comport=(COMxx);baudrate=(Whole number);parity=(Even, Odd, None);stopbits=(One, Two);slaveaddress=(Byte)
 				ConnectionModifiers = new string[5, 2];
 				// A trailing separator, as in "-tcp:", produces an empty modifier, and that also
-				// throws at index 1.
+				// ends with the usage error.
 				for (int i = 0; i < ConnectionModifierCount; i++)
 				{
-					// Each modifier must contain '='. Without it, index 1 does not exist and the
-					// program stops with an unhandled exception. Any text after a second '=' is
-					// dropped.
+					// Each modifier must contain '='. Without it, the split yields a single element
+					// and the run ends with a usage error. Any text after a second '=' is dropped.
 					var CmdVar1SubSplit = CmdVar1Split[i + 1].Split('=');
+					if (CmdVar1SubSplit.Length < 2)
+					{
+						ConsoleUtilities.ConsoleWriteLine("Incorrect command line parameters!", ConsoleColor.Red);
+						return 1;
+					}
 					ConnectionModifiers[i, 0] = CmdVar1SubSplit[0];
 					ConnectionModifiers[i, 1] = CmdVar1SubSplit[1];
 				}
@@ -839,8 +848,9 @@ namespace Gen4ConfigurationLoader
 
 			#region Section 7 - Disconnect and End Configuration Loading
 
-			// Compare mode prints this line but never calls motor.Disconnect().
+			// Compare mode prints this line and then calls motor.Disconnect().
 			System.Console.WriteLine("\n\nDisconnecting the motor...");
+			motor.Disconnect();
 			TS_End_Time = DateTime.Now;
 			#endregion
 
