@@ -33,7 +33,8 @@ namespace Gen4ConfigurationLoader
 
         public bool ImportMotorFSFile(string filename)
         {
-            StreamReader FSFile = new StreamReader(filename);
+            // Disposed when the method returns, also when a line fails to parse.
+            using StreamReader FSFile = new StreamReader(filename);
 
             // Peek returns -1 at end of file, so a file without a 'q' line makes ReadLine return
             // null and throws on Trim.
@@ -83,8 +84,6 @@ namespace Gen4ConfigurationLoader
                     }
                 }
             }
-
-            FSFile.Close();
 
             return true;
         }
