@@ -187,9 +187,9 @@ namespace Gen4ConfigurationLoader
                     if (modbusResponseRegister == this.LastRegisterWritten)
                     {
                         // The echo is read as unsigned 0..65535 but LastValueWritten is a signed
-                        // int. A negative value written would never match here, so it would report
-                        // failure.
-                        if (modbusResponseScanValue == this.LastValueWritten)
+                        // int, so only its low 16 bits are compared. A negative value then matches
+                        // its two's-complement echo.
+                        if (modbusResponseScanValue == (ushort)this.LastValueWritten)
                         {
                             this.LastRegisterWriteSuccess = true;
                         }
@@ -223,7 +223,7 @@ namespace Gen4ConfigurationLoader
 
                     if (modbusResponseRegister == this.LastRegisterWritten)
                     {
-                        if (modbusResponseScanValue == this.LastValueWritten)
+                        if (modbusResponseScanValue == (ushort)this.LastValueWritten)
                         {
                             this.LastRegisterWriteSuccess = true;
                         }
