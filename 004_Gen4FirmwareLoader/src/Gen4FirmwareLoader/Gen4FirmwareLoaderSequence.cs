@@ -70,15 +70,24 @@ namespace Gen4FirmwareLoader
                 string[] CmdVar1parts = CmdVar1.Split(':', ';');
                 ConnectionType = CmdVar1parts[0];
                 ConnectionModifierCount = (CmdVar1parts.Length - 1);
-                // Only five modifier slots exist. A sixth modifier would index past the array and
-                // throw before any check runs.
+                // Only five modifier slots exist, so a sixth modifier ends with a usage error.
+                if (ConnectionModifierCount > 5)
+                {
+                    ConsoleUtilities.ConsoleWriteLine("Incorrect command line parameters!", ConsoleColor.Red);
+                    return (1);
+                }
                 ConnectionModifiers = new string[5, 2]; // Reset the value at the beginning of each command check
                 for (int i = 0; i < ConnectionModifierCount; i++)
                 {
                     // Each modifier must contain '='. Without one, the split yields a single
-                    // element, TemporaryModifier[1] throws, and the tool ends with an unhandled
-                    // exception. Any text after a second '=' is dropped.
+                    // element and the run ends with a usage error. Any text after a second '='
+                    // is dropped.
                     String[] TemporaryModifier = CmdVar1parts[i + 1].Split('=');
+                    if (TemporaryModifier.Length < 2)
+                    {
+                        ConsoleUtilities.ConsoleWriteLine("Incorrect command line parameters!", ConsoleColor.Red);
+                        return (1);
+                    }
                     ConnectionModifiers[i, 0] = TemporaryModifier[0];
                     ConnectionModifiers[i, 1] = TemporaryModifier[1];
                 }
