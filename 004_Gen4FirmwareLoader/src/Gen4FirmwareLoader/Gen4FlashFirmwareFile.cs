@@ -87,84 +87,90 @@ namespace Gen4FirmwareLoader
         /// </summary>
         public void Upload(Gen4Motor motor)
         {
+            Boolean callbacksWereEnabled = motor.CallbacksEnabled;
             if (motor.CallbacksEnabled)
             {
                 motor.DisableEventHandlers();
             }
-
-            // Convert Firmware File to Bytes
-            // Each block is 128 bytes of file data plus one register for the block number
-            total_blocks = (UInt16)(crcFwFileBuffer.Length / (128));
-            for (UInt16 blockNum = 0; blockNum < total_blocks; blockNum++)
-			
+            try
             {
-                // This holds 65 registers: 64 data words followed by the block number in the last
-                // slot.
-                UInt16[] regValues = new UInt16[(128 / 2) + 1];  // Data UInt16 = 64 or 64 Registers + 1 for block counter
-                int dataIndex = blockNum * 128;
-
-                for (int cnt = 0; cnt < 64; cnt++)
+                // Convert Firmware File to Bytes
+                // Each block is 128 bytes of file data plus one register for the block number
+                total_blocks = (UInt16)(crcFwFileBuffer.Length / (128));
+                for (UInt16 blockNum = 0; blockNum < total_blocks; blockNum++)
+			
                 {
-                    // BitConverter reads with the machine's byte order, which is little-endian on
-                    // the platforms .NET Framework runs on. So bytes 0x34, 0x12 become the
-                    // register value 0x1234.
-                    UInt16 value = BitConverter.ToUInt16(crcFwFileBuffer, dataIndex + (cnt * 2));
-                    regValues[cnt] = value;
-                    if (cnt == 63)
+                    // This holds 65 registers: 64 data words followed by the block number in the last
+                    // slot.
+                    UInt16[] regValues = new UInt16[(128 / 2) + 1];  // Data UInt16 = 64 or 64 Registers + 1 for block counter
+                    int dataIndex = blockNum * 128;
+
+                    for (int cnt = 0; cnt < 64; cnt++)
                     {
-                        regValues[cnt + 1] = blockNum;   // End of Upload, Add Block Number                        
-                        if (Flag_Debug)
+                        // BitConverter reads with the machine's byte order, which is little-endian on
+                        // the platforms .NET Framework runs on. So bytes 0x34, 0x12 become the
+                        // register value 0x1234.
+                        UInt16 value = BitConverter.ToUInt16(crcFwFileBuffer, dataIndex + (cnt * 2));
+                        regValues[cnt] = value;
+                        if (cnt == 63)
                         {
-                            // Print Debug Info.
-                            String output_text_is = "Block:  " + blockNum.ToString() + " (";
-                            for (int i = 0; i < regValues.Length; i++)
+                            regValues[cnt + 1] = blockNum;   // End of Upload, Add Block Number                        
+                            if (Flag_Debug)
                             {
-                                if (i == (regValues.Length - 1))
+                                // Print Debug Info.
+                                String output_text_is = "Block:  " + blockNum.ToString() + " (";
+                                for (int i = 0; i < regValues.Length; i++)
                                 {
-                                    output_text_is += regValues[i].ToString();
+                                    if (i == (regValues.Length - 1))
+                                    {
+                                        output_text_is += regValues[i].ToString();
+                                    }
+                                    if (i < (regValues.Length - 1))
+                                    {
+                                        output_text_is += regValues[i].ToString() + ", ";
+                                    }
                                 }
-                                if (i < (regValues.Length - 1))
+                                output_text_is += ")\n";
+                                Console.WriteLine(output_text_is);
+                            }
+                            else
+                            {
+                                if (blockNum == 0)
                                 {
-                                    output_text_is += regValues[i].ToString() + ", ";
+                                    Console.Write("Uploading...");
                                 }
-                            }
-                            output_text_is += ")\n";
-                            Console.WriteLine(output_text_is);
-                        }
-                        else
-                        {
-                            if (blockNum == 0)
-                            {
-                                Console.Write("Uploading...");
-                            }
-                            // Prints one progress mark every 10 blocks, so 100 blocks show 10 '#'.
-                            if ((blockNum % 10) == 0)
-                            {
-                                Console.Write("#");
+                                // Prints one progress mark every 10 blocks, so 100 blocks show 10 '#'.
+                                if ((blockNum % 10) == 0)
+                                {
+                                    Console.Write("#");
+                                }
                             }
                         }
                     }
+
+                    // Write Data Block to Controller.  Controller will throw exception on an error condition.
+                    try { 
+                       motor.WriteMultipleRegistersWrapper((UInt16)9100, regValues);
+                    }
+                    catch (Exception e)
+                    {
+                        throw new Exception("\n" + e.Message + "\n");
+                    }
+
                 }
 
-                // Write Data Block to Controller.  Controller will throw exception on an error condition.
-                try { 
-                   motor.WriteMultipleRegistersWrapper((UInt16)9100, regValues);
-                }
-                catch (Exception e)
-                {
-                    throw new Exception("\n" + e.Message + "\n");
-                }
-
+                Console.Write("\n");
+                Console.Write("Done");
             }
-
-            Console.Write("\n");
-            Console.Write("Done");
-            // Upload turned the handlers off on entry, so CallbacksEnabled is false here and they
-            // are always added back, even if they were off before.
-            if (!motor.CallbacksEnabled)
+            finally
             {
-                // Restore Motor Event Handlers
-                motor.AddEventHandlers();
+                // Upload turned the handlers off on entry, so they are added back only if they were
+                // on before.
+                if (callbacksWereEnabled && !motor.CallbacksEnabled)
+                {
+                    // Restore Motor Event Handlers
+                    motor.AddEventHandlers();
+                }
             }
         }
     }
