@@ -64,7 +64,14 @@ namespace Gen4FirmwareLoader
             // Check to see if the controller was created properly in the constructor.
             if (modbusClient != null)
             {
-                modbusClient.Connect();
+                try
+                {
+                    modbusClient.Connect();
+                }
+                catch
+                {
+                    return false;   // Unsuccessful connection
+                }
 
                 // Available(500) waits up to 500 ms for the target to respond.
                 successfulConnection = modbusClient.Available(500);
