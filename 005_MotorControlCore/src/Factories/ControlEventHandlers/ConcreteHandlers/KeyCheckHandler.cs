@@ -20,7 +20,7 @@ namespace MotorControl.Core.Factories.ControlEventHandlers.ConcreteHandlers
     /// </summary>
     public KeyCheckHandler NonDigitCharacter()
     {
-      if (!((Operations.Args.Key >= Key.D0 && Operations.Args.Key <= Key.D9)
+      if (!((Operations.Args.Key >= Key.D0 && Operations.Args.Key <= Key.D9 && (Keyboard.Modifiers & ModifierKeys.Shift) == 0)
             || (Operations.Args.Key >= Key.NumPad0 && Operations.Args.Key <= Key.NumPad9)
             || Operations.Args.Key == Key.Back || Operations.Args.Key == Key.Delete || Operations.Args.Key == Key.Left || Operations.Args.Key == Key.Right))
       {
