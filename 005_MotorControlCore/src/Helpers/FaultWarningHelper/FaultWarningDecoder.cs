@@ -254,9 +254,9 @@ namespace MotorControl.Core.Helpers.FaultWarningHelper
                     notifications[flag] = 0;
                     continue;
                 }
-                if (notifications[flag] <= 0 || flag > mapper.Count)
+                if (notifications[flag] <= 0 || !mapper.ContainsKey(flag))
                 {
-                    yield break;
+                    continue;
                 }
                 // Counts one more report of the flag as inactive.
                 notifications[flag]++;
