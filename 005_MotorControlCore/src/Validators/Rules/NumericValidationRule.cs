@@ -62,10 +62,15 @@ namespace MotorControl.Core.Validators.Rules
                 return new ValidationResult(false, "Field can't be empty.");
             }
 
-            // long.Parse uses the current culture and throws FormatException on non-numeric text,
-            // including blank text that gets here when IsProhibitedEmptyRow is false. Parsing to
+            // long.TryParse uses the current culture and rejects non-numeric text; blank text gets
+            // here only when IsProhibitedEmptyRow is false, which allows it. Parsing to
             // long lets values beyond the int range reach the range check.
-            var valLong = long.Parse(val);
+            if (!long.TryParse(val, out var valLong))
+            {
+                return string.IsNullOrWhiteSpace(val)
+                    ? ValidationResult.ValidResult
+                    : new ValidationResult(false, $"Please enter the value in the range: {Min} - {Max}");
+            }
 
             // Both ends are inclusive. With Min 0 and Max 100, "100" passes and "101" fails with
             // "Please enter the value in the range: 0 - 100".
