@@ -93,20 +93,22 @@ namespace MotorControl.Engineer
                 // MainWindow is set by the first window shown, so this must follow Show().
                 Current.MainWindow.WindowState = WindowState.Maximized;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 // Any failure while starting the host or resolving the window ends the process
                 // with exit code -1000 instead of leaving it running without a window.
+                _appLogger?.LogError(ex, "Application startup failed.");
+                MessageBox.Show("The Motor Control GUI failed to start.\n\n" + ex.Message);
                 Current.Shutdown(-1000);
             }
         }
 
-        protected override async void OnExit(ExitEventArgs e)
+        protected override void OnExit(ExitEventArgs e)
         {
             // Disposing the host after stopping it releases its singletons, including MainWindow.
             using (_host)
             {
-                await _host.StopAsync();
+                Task.Run(() => _host.StopAsync()).GetAwaiter().GetResult();
             }
 
             base.OnExit(e);
