@@ -211,7 +211,7 @@ namespace MotorControl.Infrastructure.ModBus
                 case RegisterIndex.StatusMotorSpeedReadback:
                     return registers.MotorSpeedReadback;
                 case RegisterIndex.StatusMotorParamsUpdated:
-                    return registers.MotorParamsUpdated;
+                    return registers.ParametersUpdate;
                 case RegisterIndex.StatusGateDriversReady:
                     return registers.GateDriversReady;
                 case RegisterIndex.StatusInverterSpeedSetPoint:
