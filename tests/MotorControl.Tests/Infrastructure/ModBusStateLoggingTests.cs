@@ -143,6 +143,7 @@ namespace MotorControl.Tests.Infrastructure
             var lines = ReadFile("State_AAA_*.csv");
             Assert.Contains("4011,Fault Word,Hardware-Startup", lines);
             Assert.Contains("3102,Stator Avg Temp (degrees Celsius),21", lines);
+            Assert.Contains("3304,Parameters Update,1", lines);
             Assert.Contains("8906,CRC Data 1,111", lines);
             Assert.Contains("8907,CRC Data 2,222", lines);
         }

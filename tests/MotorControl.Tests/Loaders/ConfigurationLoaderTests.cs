@@ -82,5 +82,19 @@ namespace MotorControl.Tests.Loaders
                 Assert.Contains("Failed to connect", result.Output);
             }
         }
+
+        [Theory]
+        [InlineData("-tcp:address=127.0.0.1;port")]
+        [InlineData("-rtu:comport=com1;baudrate=19200;parity=even;stopbits=one;slaveaddress=247;")]
+        public void ConnectionModifierWithoutValueOrPastTheFifth_EndsWithAUsageError(string connection)
+        {
+            using (WorkDir dir = new WorkDir().Write("Gen4AppConfigFile.txt", Config).CopyIn("Loaders/Data/fsf_sample.txt"))
+            {
+                ProgramRunner.Result result = ProgramRunner.Run(Program, dir.Path, Timeout, connection, "-cmp", "fsf_sample.txt");
+
+                Assert.True(result.ExitCode == 1, result.Output);
+                Assert.Contains("Incorrect command line parameters!", result.Output);
+            }
+        }
     }
 }

@@ -38,5 +38,37 @@ namespace MotorControl.Tests.Loaders
                 Assert.Equal(1, emulator.ReadRegister(9168));
             }
         }
+
+        [Fact]
+        public void Wrt_WithNoDeviceListening_ReportsFailedToConnect()
+        {
+            int port;
+            using (Emulator emulator = new Emulator())
+            {
+                port = emulator.Port;
+            }
+            using (WorkDir dir = new WorkDir().Write("Gen4AppConfigFile.txt", "Address=192.168.1.1\nPort=65\n").CopyIn("Loaders/Data/inv_sample.bin"))
+            {
+                ProgramRunner.Result result = ProgramRunner.Run("Gen4FirmwareLoader.dll", dir.Path, TimeSpan.FromMinutes(1),
+                    "-tcp:address=127.0.0.1;port=" + port, "-wrt", "inv_sample.bin");
+
+                Assert.True(result.ExitCode == 1, result.Output);
+                Assert.Contains("Failed to connect", result.Output);
+            }
+        }
+
+        [Theory]
+        [InlineData("-tcp:address=127.0.0.1;port")]
+        [InlineData("-rtu:comport=com1;baudrate=19200;parity=even;stopbits=one;slaveaddress=247;")]
+        public void ConnectionModifierWithoutValueOrPastTheFifth_EndsWithAUsageError(string connection)
+        {
+            using (WorkDir dir = new WorkDir().CopyIn("Loaders/Data/inv_sample.bin"))
+            {
+                ProgramRunner.Result result = ProgramRunner.Run("Gen4FirmwareLoader.dll", dir.Path, TimeSpan.FromMinutes(1), connection, "-wrt", "inv_sample.bin");
+
+                Assert.True(result.ExitCode == 1, result.Output);
+                Assert.Contains("Incorrect command line parameters!", result.Output);
+            }
+        }
     }
 }
