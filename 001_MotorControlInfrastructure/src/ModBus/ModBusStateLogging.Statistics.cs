@@ -1040,7 +1040,7 @@ namespace MotorControl.Infrastructure.ModBus
 
                 // Hardware ID 1 reads registers 1107 to 1110 as two min/max skip ranges. Other
                 // hardware reads the same registers as three skip speeds plus a bandwidth.
-                if (modBus.HardwareIDCIM == 1) {
+                if (modBus.HardwareIDCIM == Globals.GEN4CIMHardwareID) {
                     var LineFormat21 = new string[]{
                         "1107",
                         "Skip Speed 1 Minimum (RPM)",
@@ -1222,19 +1222,19 @@ namespace MotorControl.Infrastructure.ModBus
 			{
 				// The stator type is padded to 5 digits and split 3 + 2. For example, 12345 gives
 				// "PCB500123-45".
-				var ModelVFDModel = PadZeroes(modBus.DeviceStatorType.ToString(), 5);
-		        var ModelVFDModel2 = "PCB500" + ModelVFDModel.Substring(0, 3) + "-" + ModelVFDModel.Substring(3, 2);
+				var deviceStatorTypeStr = PadZeroes(modBus.DeviceStatorType.ToString(), 5);
+		        var deviceStatorTypeFull = "PCB500" + deviceStatorTypeStr.Substring(0, 3) + "-" + deviceStatorTypeStr.Substring(3, 2);
 		                                	
-		        var ModelHPModel = PadZeroes(modBus.DeviceHorsepower.ToString(), 4);
+		        var deviceInstalledHP = PadZeroes(modBus.DeviceHorsepower.ToString(), 4);
 		        // Horsepower is padded to 4 digits, and the last two digits are the fraction. For
 		        // example, 0750 gives "7.50HP" and 1500 gives "15HP". The GEN digit is the first
 		        // digit of the model number.
-		        var ModelHPModel2 = (ModelHPModel.Substring(0, 1) == "0" ? ModelHPModel.Substring(1, 1) : ModelHPModel.Substring(0, 2)) + (ModelHPModel.Substring(2, 2) == "00" ? "" : "."+ ModelHPModel.Substring(2, 2))  + "HP-GEN " + modBus.DeviceModelNumber.ToString().Substring(0, 1);
+		        var deviceVFDHPFull = (deviceInstalledHP.Substring(0, 1) == "0" ? deviceInstalledHP.Substring(1, 1) : deviceInstalledHP.Substring(0, 2)) + (deviceInstalledHP.Substring(2, 2) == "00" ? "" : "."+ deviceInstalledHP.Substring(2, 2))  + "HP-GEN " + modBus.DeviceModelNumber.ToString().Substring(0, 1);
 
-		        var ModelFrameModel = PadZeroes(modBus.DeviceFrameSize.ToString(), 3);
+		        var deviceFrameSizeStr = PadZeroes(modBus.DeviceFrameSize.ToString(), 3);
             // The frame size is padded to 3 digits and only its first two are used. Horsepower and
             // rated speed are padded to 4 digits.
-            var ModelFrameModel2 = "xx" + ModelFrameModel.Substring(0, 2) + "-" + PadZeroes(modBus.DeviceHorsepower.ToString(), 4) + "-" + PadZeroes(modBus.MotorRatedSpeed.ToString(), 4) + "-" + modBus.DeviceVoltage.ToString();
+            var deviceCatalogNo = "xx" + deviceFrameSizeStr.Substring(0, 2) + "-" + PadZeroes(modBus.DeviceHorsepower.ToString(), 4) + "-" + PadZeroes(modBus.MotorRatedSpeed.ToString(), 4) + "-" + modBus.DeviceVoltage.ToString();
             var LineFormat28 = new string[]{
                 EmptyString,
                 EmptyString,
@@ -1247,13 +1247,13 @@ namespace MotorControl.Infrastructure.ModBus
         modBus.DeviceModelNumber.ToString(),
         "7040",
         "VFD",
-        ModelHPModel2,
+        deviceVFDHPFull,
         "7043",
         "Frame Size",
-        ModelFrameModel,
+        deviceFrameSizeStr,
         "7044",
         "Stator",
-        ModelVFDModel2,
+        deviceStatorTypeFull,
         EmptyString,
         EmptyString,
         EmptyString,
@@ -1265,7 +1265,7 @@ namespace MotorControl.Infrastructure.ModBus
         modBus.MotorType.ToString(),
         EmptyString,
         "Catalog Number",
-        ModelFrameModel2
+        deviceCatalogNo
     };
     LineFormat = LineFormat.Concat(LineFormat28).ToArray();
 

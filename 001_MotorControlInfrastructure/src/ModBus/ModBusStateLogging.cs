@@ -504,8 +504,8 @@ namespace MotorControl.Infrastructure.ModBus
             string[] myListSerialParity = new string[] { "No Parity", "Even Parity", "Odd Parity" };
             string[] myListFaultResetAttempts = new string[] { "0 (stop on fault)", "1 per fault", "2 per fault", "3 per fault", "4 per fault", "5 per fault", "6 per fault", "7 per fault", "8 per fault", "9 per fault", "10 per fault", "99 (keep trying)" };
             string[] myListDisableEnable = new string[] { "Disable", "Enable" };
-            string[] myListModbusMonStop = new string[] { "Disable", "Resume Previous Speed" };
-            string[] myListModbusMonResume = new string[] { "Fail Over Speed", "Stop Motor" };
+            string[] myListModbusMonResume = new string[] { "Disable", "Resume Previous Speed" };
+            string[] myListModbusMonStop = new string[] { "Fail Over Speed", "Stop Motor" };
 
             // Each 16-bit word is written in hex, padded to four digits and split by a dash. For
             // example 0x1A2B gives "1A-2B", and 0x000A gives "000A" then "00-0A". Three words give
@@ -669,13 +669,13 @@ namespace MotorControl.Infrastructure.ModBus
                 {
                     MbMonEnableString = myListDisableEnable[modBus.MbMonEnable];
                 }
-                if (modBus.MbMonStop >= 0 && modBus.MbMonStop < myListModbusMonResume.Length)
+                if (modBus.MbMonStop >= 0 && modBus.MbMonStop < myListModbusMonStop.Length)
                 {
-                    MbMonStopString = myListModbusMonResume[modBus.MbMonStop];
+                    MbMonStopString = myListModbusMonStop[modBus.MbMonStop];
                 }
-                if (modBus.MbMonResume >= 0 && modBus.MbMonResume < myListModbusMonStop.Length)
+                if (modBus.MbMonResume >= 0 && modBus.MbMonResume < myListModbusMonResume.Length)
                 {
-                    MbMonResumeString = myListModbusMonStop[modBus.MbMonResume];
+                    MbMonResumeString = myListModbusMonResume[modBus.MbMonResume];
                 }
                 MbMonTimeoutString = modBus.MbMonTimeout.ToString();
                 MbMonSpeedString = modBus.MbMonSpeed.ToString();
@@ -875,32 +875,32 @@ namespace MotorControl.Infrastructure.ModBus
         };
             Header = Header.Concat(SpeedLimitsModel2).ToArray();
 
-            // The GEN2 labels are used only when HardwareIDCIM is exactly 1. Any other id, not
-            // only the GEN4 one, gets the labels below.
-            if (modBus.HardwareIDCIM == 1)
+            // The min/max labels are used only for the GEN4 CIM hardware id. Any other id, the
+            // GEN4 15 HP one included, gets the labels below.
+            if (modBus.HardwareIDCIM == Globals.GEN4CIMHardwareID)
             {
-                string[] SkipSpeedsGEN2 = new string[]
+                string[] SkipSpeedRanges = new string[]
                {
                     "1107", "Skip Speed 1 Minimum (RPM)", modBus.LimitsSkipSpeed1Min.ToString(),
                     "1108", "Skip Speed 1 Maximum (RPM)", modBus.LimitsSkipSpeed1Max.ToString(),
                     "1109", "Skip Speed 2 Minimum (RPM)", modBus.LimitsSkipSpeed2Min.ToString(),
                     "1110", "Skip Speed 2 Maximum (RPM)", modBus.LimitsSkipSpeed2Max.ToString()
                };
-                Header = Header.Concat(SkipSpeedsGEN2).ToArray();
+                Header = Header.Concat(SkipSpeedRanges).ToArray();
             }
             else
             {
                 // The same four limit properties are relabeled rather than read from different
                 // registers: Skip1Min, Skip1Max and Skip2Min are shown as three skip speeds, and
                 // Skip2Max as the bandwidth.
-                string[] SkipSpeedsGEN4 = new string[]
+                string[] SkipSpeedsAndBandwidth = new string[]
                 {
                     "1107", "Skip Speed 1 (RPM)", modBus.LimitsSkipSpeed1Min.ToString(),
                     "1108", "Skip Speed 2 (RPM)", modBus.LimitsSkipSpeed1Max.ToString(),
                     "1109", "Skip Speed 3 (RPM)", modBus.LimitsSkipSpeed2Min.ToString(),
                     "1110", "Skip Speed Bandwidth (RPM)", modBus.LimitsSkipSpeed2Max.ToString()
                 };
-                Header = Header.Concat(SkipSpeedsGEN4).ToArray();
+                Header = Header.Concat(SkipSpeedsAndBandwidth).ToArray();
             }
 
             if (Compatibility.CheckCIMCompatibility(modBus.DeviceFWVersionCimMajor, modBus.DeviceFWVersionCimMinor,
@@ -1080,7 +1080,7 @@ namespace MotorControl.Infrastructure.ModBus
                     adcFullScaleVoltageString = Nonexistent, iqFullScaleDcCurrentString = Nonexistent, adcFullScaleDcCurrentString = Nonexistent, overVoltageSetPointString = Nonexistent,
                     underVoltageSetPointString = Nonexistent, faultCurrentLimitString = Nonexistent, warnCurrentLimitString = Nonexistent, faultDCCurrentLimitString = Nonexistent,
                     warnDCCurrentLimitString = Nonexistent, motorParamsUpdatedString = Nonexistent, piBandwidthString = Nonexistent, setOverModulationString = Nonexistent,
-                    deadBandString = Nonexistent, watchdogInterruptCountString = Nonexistent, factorySettingsStateString = Nonexistent, calmodeString = Nonexistent;
+                    deadBandString = Nonexistent, watchdogInterruptCountString = Nonexistent, factorySettingsStateString = Nonexistent, piLoopDeltaString = Nonexistent;
 
                 // These four enable flags are read on every firmware and fall back to "Unknown"
                 // rather than "Nonexistent", because no firmware check guards them.
@@ -1208,7 +1208,7 @@ namespace MotorControl.Infrastructure.ModBus
                 if (Compatibility.CheckCIMCompatibility(modBus.DeviceFWVersionCimMajor, modBus.DeviceFWVersionCimMinor,
                     Globals.InterlockAddedCIMMajor, Globals.InterlockAddedCIMMinor, modBus.DeviceFWVersionCimBuild) == true)
                 {
-                    calmodeString = modBus.PILoopDelta.ToString();
+                    piLoopDeltaString = modBus.PILoopDelta.ToString();
                 }
                 string[] EngineeringRestricted = new string[]
                 {
@@ -1336,7 +1336,7 @@ namespace MotorControl.Infrastructure.ModBus
                     "8853", "PI Bandwidth", piBandwidthString.ToString(),
                     "8855", "Set Overmodulation", setOverModulationString.ToString(),
                     "8856", "Deadband (ns)", deadBandString.ToString(),
-                    "8858", "PI Loop Delta", calmodeString.ToString(), tab, tab, tab, tab,
+                    "8858", "PI Loop Delta", piLoopDeltaString.ToString(), tab, tab, tab, tab,
                     /*Full Scale Settings*/
                     "Full Scale Settings", tab,
                     "8837", "Motor Full scale Frequency (Hz)", motorFullScaleFrequencyString.ToString(),
