@@ -1114,7 +1114,7 @@ namespace MotorControl.Commons.ViewModels
             LoadAppState();
 
             // Holds the IP for TCP or the COM port for Serial, whichever protocol is passed.
-            var TCPAddress = _protocolConnectionFactory.GetConnection(protocol);
+            var Address = _protocolConnectionFactory.GetConnection(protocol);
             var SerialParity = _protocolConnectionFactory.GetConnection(Protocol.SerialParity);
             var SerialBaudRate = _protocolConnectionFactory.GetConnection(Protocol.SerialBaudRate);
             var SerialStopBits = _protocolConnectionFactory.GetConnection(Protocol.StopBits);
@@ -1126,8 +1126,8 @@ namespace MotorControl.Commons.ViewModels
                 // Connect throws or returns false on failure. On a false return the endpoint is
                 // marked failed, the user is alerted and everything is torn down. Serial success
                 // stays in Connecting until ModBus_OnConnected's first read confirms the link.
-                connected = _modBus.Connect(protocol, TCPAddress, SerialBaudRate, SerialParity, SerialStopBits, unit_identifier);
-                _address = TCPAddress;
+                connected = _modBus.Connect(protocol, Address, SerialBaudRate, SerialParity, SerialStopBits, unit_identifier);
+                _address = Address;
                 _protocol = protocol;
                 if (connected)
                 {
@@ -1137,7 +1137,7 @@ namespace MotorControl.Commons.ViewModels
                 else
                 {
                     _messages.To.MotorConnection.UpdateConnectionState(ConnectionStatus.ConnectFailed, _protocol, _address, null, null, null);
-                    NotReachedEndpointAlert(protocol, TCPAddress);
+                    NotReachedEndpointAlert(protocol, Address);
                     DisconnectFromMotor();
                     _messages.To.MotorConnection.UpdateConnectionState(ConnectionStatus.Disconnected, _protocol, _address, null, null, null);
                 }
@@ -1448,9 +1448,9 @@ namespace MotorControl.Commons.ViewModels
         /// </summary>
         private void LoadAppState()
         {
-            _sessionLoader.LoadFields().ContinueWith(async awaitedState =>
+            _sessionLoader.LoadFields().ContinueWith(async loadTask =>
             {
-                var state = await awaitedState;
+                var state = await loadTask;
 
                 if (state != null)
                 {

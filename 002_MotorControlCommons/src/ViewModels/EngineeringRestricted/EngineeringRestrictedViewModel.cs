@@ -169,9 +169,8 @@ namespace MotorControl.Commons.ViewModels.EngineeringRestricted
          var fromModel = GetEngineeringRestrictedModel(_modBus);
          if (fromModel != null)
          {
-            var val = GetDataFromControls();
-            var ll = _compareLogic.Compare(fromModel, val);
-            if (!ll.AreEqual)
+            var fromControls = GetDataFromControls();
+            if (!_compareLogic.Compare(fromModel, fromControls).AreEqual)
             {
                e.Skip = false;
                if (!MotorControlDialog.Show("Some parameters in the Parameter Settings block\n haven't been applied.\n Don't apply parameters and exit?"))
@@ -337,9 +336,9 @@ namespace MotorControl.Commons.ViewModels.EngineeringRestricted
       /// </summary>
       private object GetDataFromControls()
       {
-         MotorControl.Core.Models.EngineeringRestricted rstr = new MotorControl.Core.Models.EngineeringRestricted();
-         _messages.To.EngineeringRestrictedControls.Get(rstr);
-         return rstr;
+         MotorControl.Core.Models.EngineeringRestricted model = new MotorControl.Core.Models.EngineeringRestricted();
+         _messages.To.EngineeringRestrictedControls.Get(model);
+         return model;
       }
 
       /// <summary>

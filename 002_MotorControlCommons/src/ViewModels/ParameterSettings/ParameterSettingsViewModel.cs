@@ -192,8 +192,8 @@ namespace MotorControl.Commons.ViewModels.ParameterSettings
             var modelData = GetParameterSettingsModel(_modBus);
             if (modelData != null)
             {
-                var addons = GetDataFromControls();
-                if (!_compareLogic.Compare(modelData, addons).AreEqual)
+                var fromControls = GetDataFromControls();
+                if (!_compareLogic.Compare(modelData, fromControls).AreEqual)
                 {
                     e.Skip = false;
                     if (!MotorControlDialog.Show("Some parameters in the Parameter Settings block\n haven't been applied.\n Don't apply parameters and exit?"))

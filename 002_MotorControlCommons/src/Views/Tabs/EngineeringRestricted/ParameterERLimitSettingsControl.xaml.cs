@@ -180,12 +180,12 @@ namespace MotorControl.Commons.Views.Tabs.EngineeringRestricted
                     // Holds the error text of each failing field; an empty list means the panel is
                     // valid. For example, two entries produce a dialog showing the two header
                     // lines followed by those two texts, one per line, and SetValidState(false).
-                    var validItems = InvalidFields();
+                    var invalidItems = InvalidFields();
 
-                    var isValid = validItems.Count == 0;
+                    var isValid = invalidItems.Count == 0;
                     if (!isValid)
                     {
-                        MotorControlDialog.Show("Limit Settings\nValidation Error:\n" + string.Join("\n", validItems.ToArray()), true);
+                        MotorControlDialog.Show("Limit Settings\nValidation Error:\n" + string.Join("\n", invalidItems.ToArray()), true);
                     }
 
                     // The result is written back onto the message object, so the sender can read

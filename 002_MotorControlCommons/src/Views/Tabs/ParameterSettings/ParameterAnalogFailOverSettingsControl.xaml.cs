@@ -211,12 +211,12 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
                         bool Validation = (customValidation.Count == 0);
                         if (!Validation)
                         {
-                            bool FwGe1_1_16 = false;
-                            foreach (var list in customValidation)
+                            bool openSpeedError = false;
+                            foreach (var field in customValidation)
                             {
-                                if (list.Contains("Analog Input Open Speed"))
+                                if (field.Contains("Analog Input Open Speed"))
                                 {
-                                    FwGe1_1_16 = true;
+                                    openSpeedError = true;
                                 }
                             }
                             // In this mode the user sees every error and is asked before the
@@ -231,7 +231,7 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
                                 // Declining, or having no open-speed entry, leaves the flag
                                 // unchanged, so a declined change ends as invalid.
                                 bool answer = false;
-                                if (FwGe1_1_16)
+                                if (openSpeedError)
                                 {
                                     answer =
                                         MotorControl.Commons.Popups.MotorControlDialog.Show(
@@ -239,29 +239,29 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
                                 }
                                 if (answer)
                                 {
-                                    if (FwGe1_1_16)
+                                    if (openSpeedError)
                                     {
                                         // SpeedUserMax.Value needs SpeedUserMax to be non-null,
                                         // which holds once FillGui or a Max boundary message has
                                         // run.
                                         AI1OpenSpeed = (int)SpeedUserMax.Value;
-                                        FwGe1_1_16 = false;
+                                        openSpeedError = false;
                                     }
                                 }
                             }
                             else
                             {
-                                if (FwGe1_1_16)
+                                if (openSpeedError)
                                 {
                                     AI1OpenSpeed = (int)SpeedUserMax.Value;
-                                    FwGe1_1_16 = false;
+                                    openSpeedError = false;
                                 }
                             }
 
                             // The outcome depends only on the flag. An unresolved open-speed error
                             // gives false, while entries for other fields leave the state valid
                             // even though the popup listed them.
-                            Validation = !FwGe1_1_16;
+                            Validation = !openSpeedError;
                         }
 
                         message.SetValidState(Validation);
