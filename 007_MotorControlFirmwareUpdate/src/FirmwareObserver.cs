@@ -49,10 +49,10 @@ namespace MotorControl.FirmwareUpdate
             {
                 token.ThrowIfCancellationRequested();
 
-                var childProcessString = await streamReader.ReadLineAsync();
-                var childProcessRequest = JsonConvert.DeserializeObject<ParentProcessRequest>(childProcessString);
+                var parentProcessString = await streamReader.ReadLineAsync();
+                var parentProcessRequest = JsonConvert.DeserializeObject<ParentProcessRequest>(parentProcessString);
 
-                switch (childProcessRequest.Command)
+                switch (parentProcessRequest.Command)
                 {
                     case ParentProcessRequestCommand.Quit:
                         _cts.Cancel();
@@ -60,10 +60,10 @@ namespace MotorControl.FirmwareUpdate
                     case ParentProcessRequestCommand.Connect:
                         // Protocol must be present on Connect requests; a missing value throws
                         // here.
-                        await Connect(childProcessRequest.Ip, childProcessRequest.Protocol.Value);
+                        await Connect(parentProcessRequest.Ip, parentProcessRequest.Protocol.Value);
                         break;
                     case ParentProcessRequestCommand.Upload:
-                        await Upload(childProcessRequest.Files, token);
+                        await Upload(parentProcessRequest.Files, token);
                         break;
                 }
             }
