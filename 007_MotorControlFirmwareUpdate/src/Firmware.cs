@@ -178,7 +178,7 @@ namespace MotorControl.FirmwareUpdate
                     if(task == ReprogTask.Upload)
                     {
                         byte[] bytes = new byte[1];
-                        bytes[0] = 0x03;
+                        bytes[0] = BYTE_HEADER_CIM_BOOT;
 
                         byte[] mac = new byte[6];
                         int maclen = mac.Length;
@@ -248,7 +248,7 @@ namespace MotorControl.FirmwareUpdate
 
                         // Header byte 1 is a bit set: START on the first packet, STOP on the one
                         // that reaches the end; a file of 148 bytes or fewer gets both.
-                        bytesPacket[1] = 0x00;
+                        bytesPacket[1] = BYTE_HEADER_DATA_NORM;
                         if ( i == 0)
                             bytesPacket[1] |= BYTE_HEADER_DATA_START;
 
