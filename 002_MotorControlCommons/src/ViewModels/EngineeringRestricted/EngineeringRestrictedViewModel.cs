@@ -14,6 +14,7 @@ using GalaSoft.MvvmLight.Messaging;
 using MotorControl.Commons.Popups;
 using MotorControl.Commons.Shared;
 using MotorControl.Core.Commanding.RelayCommand;
+using MotorControl.Core.Globals;
 using MotorControl.Core.Helpers;
 using MotorControl.Core.Interfaces.ModBus;
 using MotorControl.Core.Models;
@@ -191,7 +192,7 @@ namespace MotorControl.Commons.ViewModels.EngineeringRestricted
       /// </summary>
       public void CheckExpandedAll()
       {
-         if (_modBus.DeviceFWVersionCimMajor > 1 || (_modBus.DeviceFWVersionCimMajor == 1 && _modBus.DeviceFWVersionCimMinor >= 3))
+         if (_modBus.DeviceFWVersionCimMajor > Globals.ERReg2AddedCIMMajor || (_modBus.DeviceFWVersionCimMajor == Globals.ERReg2AddedCIMMajor && _modBus.DeviceFWVersionCimMinor >= Globals.ERReg2AddedCIMMinor))
          {
             if ((_isExpanded1 && _isExpanded2 && _isExpanded3 && _isExpanded4 && _isExpanded5 && _isExpanded6 && _isExpanded7 && _isExpanded8 && _isExpanded9 && !_isExpandedAll) ||
                (!_isExpanded1 && !_isExpanded2 && !_isExpanded3 && !_isExpanded4 && !_isExpanded5 && !_isExpanded6 && !_isExpanded7 && !_isExpanded8 && !_isExpanded9 && _isExpandedAll) )

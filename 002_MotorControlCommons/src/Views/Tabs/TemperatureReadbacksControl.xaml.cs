@@ -8,6 +8,7 @@
  * FillTemperatureOutput is called only after the visibility pass has finished.
  */
 using MotorControl.Commons.ViewModels.Tabs;
+using MotorControl.Core.Globals;
 using MotorControl.Core.MvvmMessages;
 using GalaSoft.MvvmLight.Messaging;
 using System.Windows;
@@ -65,7 +66,7 @@ namespace MotorControl.Commons.Views.Tabs
                 // of 0, or a firmware major version of 2, goes to ShowExternalTemp. Only a nonzero
                 // hardware ID together with a major version of 3 or more reaches the label-driven
                 // rules.
-                if (message.ModBus.HardwareIDCIM == 0
+                if (message.ModBus.HardwareIDCIM == Globals.GEN2CIMHardwareID
                              || message.ModBus.DeviceFWVersionCimMajor < 3)
                 {
                     ShowExternalTemp();

@@ -8,6 +8,7 @@
  */
 using System.Windows.Controls;
 using MotorControl.Commons.ViewModels._MotorControl;
+using MotorControl.Core.Enums;
 using MotorControl.Core.Models;
 using MotorControl.Core.MvvmMessages.ManagementPanel;
 using MotorControl.Core.Globals;
@@ -28,16 +29,16 @@ namespace MotorControl.Commons.Views._MotorControl {
         }
 
         private void ControlModeChanged(MessageToMotorControlControl_ControlModeChanged message) {
-            if (message.ControlMode == 0) {
+            if (message.ControlMode == ControlModes.Local) {
                 Dispatcher.Invoke(new UIDelegate(() => {
                     // The numeric box and the slider share SpeedSource, so they are always enabled
                     // or disabled together. For example, mode 0 with SpeedSource 1,
                     // StartStopSource 0 and DirectionSource 2 leaves only the start/stop button
                     // usable.
-                    NumericTag.IsEnabled = message.SpeedSource == 0;
-                    SliderTag.IsEnabled = message.SpeedSource == 0;
-                    startStopButton.IsEnabled = message.StartStopSource == 0;
-                    directionBox.IsEnabled = message.DirectionSource == 0;
+                    NumericTag.IsEnabled = message.SpeedSource == ControlModes.Local;
+                    SliderTag.IsEnabled = message.SpeedSource == ControlModes.Local;
+                    startStopButton.IsEnabled = message.StartStopSource == ControlModes.Local;
+                    directionBox.IsEnabled = message.DirectionSource == ControlModes.Local;
                 }));
             } else {
                 Dispatcher.Invoke(new UIDelegate(() => {

@@ -430,7 +430,7 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
                         // the device's CIM firmware major, minor and build against the Gen41
                         // version held in Globals. This branch reads message.ModBus without a null
                         // check, so UpdateData messages must carry it.
-                        if (message.ModBus.HardwareIDCIM == 1 &&
+                        if (message.ModBus.HardwareIDCIM == Globals.GEN4CIMHardwareID &&
                             Compatibility.CheckCIMCompatibility(
                             message.ModBus.DeviceFWVersionCimMajor,
                             message.ModBus.DeviceFWVersionCimMinor,

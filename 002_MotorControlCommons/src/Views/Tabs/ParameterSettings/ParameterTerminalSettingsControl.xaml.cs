@@ -95,7 +95,7 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
                             // A hardware id of 1 selects the GEN4 lists. Any other value falls
                             // back to the three-item GEN2 lists. These combo boxes get their
                             // ItemsSource here rather than through a binding.
-                            if (message.ModBus.HardwareIDCIM == 1)
+                            if (message.ModBus.HardwareIDCIM == Globals.GEN4CIMHardwareID)
                             {
                                 AI1Function.ItemsSource = AI1GEN4Functions;
 
