@@ -291,9 +291,7 @@ namespace MotorControl.Commons.ViewModels.ParameterSettings
                 return;
             }
 
-            var mbDialog = MotorControlDialog.Show("Apply Changes:\nSubmit current settings to hardware?");
-
-            if (mbDialog)
+            if (MotorControlDialog.Show("Apply Changes:\nSubmit current settings to hardware?"))
             {
                 // The model built from the controls goes to the main window, which performs the
                 // hardware write; nothing is sent if the dialog is declined.
@@ -311,9 +309,7 @@ namespace MotorControl.Commons.ViewModels.ParameterSettings
         /// </summary>
         private void CancelCommandHandler()
         {
-            var mbDialog = MotorControlDialog.Show("Restore settings from hardware?");
-
-            if (mbDialog)
+            if (MotorControlDialog.Show("Restore settings from hardware?"))
             {
                 UpdateData();
             }            
@@ -430,8 +426,7 @@ namespace MotorControl.Commons.ViewModels.ParameterSettings
         {
             // `AgileMapper` copies matching members of the register source into a new
             // `ParameterSettings`.
-            var model = Mapper.Map(modBus).ToANew<ParameterSettings>();
-            return model;
+            return Mapper.Map(modBus).ToANew<ParameterSettings>();
         }
     }
 }

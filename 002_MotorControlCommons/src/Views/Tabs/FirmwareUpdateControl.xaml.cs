@@ -1472,8 +1472,7 @@ namespace MotorControl.Commons.Views.Tabs
         /// </summary>
         public void HandleLogChecked(object sender, RoutedEventArgs e)
         {
-            string output = null;
-            output = GetFolderPath();
+            string output = GetFolderPath();
             // Cancelled dialog: logging is turned off and the box is unchecked again. Unchecking
             // raises Unchecked, so HandleLogUnchecked calls SetLogState(false) a second time.
             if(output == null)

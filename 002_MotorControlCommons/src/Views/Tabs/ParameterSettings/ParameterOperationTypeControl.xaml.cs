@@ -206,8 +206,7 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
                     var valid = invalidFields.Count == 0;
                     if (!valid)
                     {
-                        var msg = string.Format("Operation Type Settings\nValidation Error:\n{0}", string.Join("\n", invalidFields.ToArray()));
-                        MotorControlDialog.Show(msg, true);
+                        MotorControlDialog.Show(string.Format("Operation Type Settings\nValidation Error:\n{0}", string.Join("\n", invalidFields.ToArray())), true);
                     }
                     
                     // The result is written back into the message so that the sender can read it
