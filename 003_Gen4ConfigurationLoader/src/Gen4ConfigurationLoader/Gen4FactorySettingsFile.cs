@@ -78,7 +78,7 @@ namespace Gen4ConfigurationLoader
                 {
                     if (motorFSFRegister.Register == Address)
                     {
-                        motorFSFRegister.Register = (UInt32)Address;
+                        motorFSFRegister.Register = Address;
                         motorFSFRegister.Value = Convert.ToInt32(Data1);
                         motorFSFRegister.Valid = true;
                     }

@@ -311,8 +311,8 @@ namespace Gen4ConfigurationLoader
 
             // Registers are returned as ints. The cast to Int16 makes values above 32767 print as
             // negative.
-            Int16 searchcode = (Int16)data[0];
-            response = searchcode.ToString();
+            Int16 major = (Int16)data[0];
+            response = major.ToString();
 
             try
             {
@@ -357,8 +357,8 @@ namespace Gen4ConfigurationLoader
             }
 
             // Same layout as ReadINVFWVersion, built from registers 7033, 7034 and 7038.
-            Int16 searchcode = (Int16)data[0];
-            response = searchcode.ToString();
+            Int16 major = (Int16)data[0];
+            response = major.ToString();
 
             try
             {
@@ -505,13 +505,12 @@ namespace Gen4ConfigurationLoader
         public int[] ReadHoldingRegistersWrapper(uint inStartRegister, int inQuantity)
         {
             int[] data;
-            int temp1 = inQuantity;
             // Convert.ToInt32 on a uint throws OverflowException above int.MaxValue. That happens
             // outside the try block, so it is not wrapped.
-            Int32 temp2 = System.Convert.ToInt32(inStartRegister);
+            Int32 startRegister = System.Convert.ToInt32(inStartRegister);
             try
             {
-                data = modbusClient.ReadHoldingRegisters(temp2,temp1);
+                data = modbusClient.ReadHoldingRegisters(startRegister, inQuantity);
             }
             catch
             {
@@ -527,13 +526,12 @@ namespace Gen4ConfigurationLoader
             LastValueWritten = inValue;                 // log the value that was written
             LastRegisterWriteSuccess = false;
 
-            Int32 temp1 = System.Convert.ToInt32(inRegister);
-            Int32 temp2 = System.Convert.ToInt32(inValue);
+            Int32 register = System.Convert.ToInt32(inRegister);
             try
             {
                 // The echo check runs inside the receive event. Callers read
                 // LastRegisterWriteSuccess after this returns.
-                modbusClient.WriteSingleRegister(temp1, temp2);
+                modbusClient.WriteSingleRegister(register, inValue);
             }
             catch
             {
@@ -547,11 +545,11 @@ namespace Gen4ConfigurationLoader
             // No address or value is recorded for multi-register writes, so this flag is never set
             // true for them.
             LastRegisterWriteSuccess = false;
-            Int32 temp1 = System.Convert.ToInt32(inStartRegister);
-            int[] temp2 = UInt16ArrayToInt32Array(inDataValues);
+            Int32 startRegister = System.Convert.ToInt32(inStartRegister);
+            int[] values = UInt16ArrayToInt32Array(inDataValues);
             try
             {
-                modbusClient.WriteMultipleRegisters(temp1, temp2);
+                modbusClient.WriteMultipleRegisters(startRegister, values);
             }
             catch
             {
