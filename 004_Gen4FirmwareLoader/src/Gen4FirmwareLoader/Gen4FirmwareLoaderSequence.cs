@@ -306,12 +306,9 @@ namespace Gen4FirmwareLoader
             //------------------------------------------------------
             if (ConnectionType == "-tcp")
             {
-                string TemporaryString;
-                TemporaryString = appConfigFile.Address;
-
                 // Port comes from the settings file or a "port=" modifier and must be a whole
                 // number, or Convert.ToInt32 throws here.
-                Gen4FirmwareLoaderSequence.motor = new Gen4Motor(TemporaryString, Convert.ToInt32(appConfigFile.Port));
+                Gen4FirmwareLoaderSequence.motor = new Gen4Motor(appConfigFile.Address, Convert.ToInt32(appConfigFile.Port));
 
                 if (Gen4FirmwareLoaderSequence.FunctionType == "-wrt")
                 {
@@ -825,10 +822,10 @@ namespace Gen4FirmwareLoader
                     // takes at least 4 s.
                     Thread.Sleep(2000);
 
-                    bool tmpBool = motor.Connect();
+                    bool connected = motor.Connect();
                     Thread.Sleep(2000);
 
-                    if (!tmpBool)
+                    if (!connected)
                     {
                         // Only serial connections get the one-time recovery attempt. A TCP
                         // connection that fails exits at once with code 1.

@@ -597,13 +597,12 @@ namespace Gen4FirmwareLoader
         public Int32[] ReadHoldingRegistersWrapper(UInt32 inStartRegister, int inQuantity)
         {
             Int32[] outData;
-            Int32 inTransaction = inQuantity;
             Int32 inRegister = Convert.ToInt32(inStartRegister);
 
             try
             {
                 // Read Data
-                outData = modbusClient.ReadHoldingRegisters(inRegister, inTransaction);
+                outData = modbusClient.ReadHoldingRegisters(inRegister, inQuantity);
             }
 
             catch
@@ -623,12 +622,11 @@ namespace Gen4FirmwareLoader
             LastRegisterWriteSuccess = false;
 
             int inRegisterInt = Convert.ToInt32(inRegister);
-            int inValueInt = Convert.ToInt32(inValue);
 
             try
             {
                 // Write data
-                modbusClient.WriteSingleRegister(inRegisterInt, inValueInt);
+                modbusClient.WriteSingleRegister(inRegisterInt, inValue);
             }
 
             catch
