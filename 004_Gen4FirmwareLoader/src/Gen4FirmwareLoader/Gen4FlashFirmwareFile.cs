@@ -95,8 +95,10 @@ namespace Gen4FirmwareLoader
             try
             {
                 // Convert Firmware File to Bytes
-                // Each block is 128 bytes of file data plus one register for the block number
-                total_blocks = (UInt16)(crcFwFileBuffer.Length / (128));
+                // Each block is 128 bytes of file data plus one register for the block number;
+                // a last partial block is filled out with zeros.
+                total_blocks = (UInt16)((crcFwFileBuffer.Length + 127) / (128));
+                Array.Resize(ref crcFwFileBuffer, total_blocks * 128);
                 for (UInt16 blockNum = 0; blockNum < total_blocks; blockNum++)
 			
                 {

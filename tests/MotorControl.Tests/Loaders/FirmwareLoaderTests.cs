@@ -13,9 +13,9 @@ namespace MotorControl.Tests.Loaders
         [Fact]
         public void Wrt_InverterImage_UploadsEachBlockTo9100AndCommandsTheFlash()
         {
-            // inv_sample.bin: 256 bytes, byte i = (7 * i + 3) & 0xFF, so two 128-byte blocks.
-            byte[] image = new byte[256];
-            for (int i = 0; i < image.Length; i++)
+            // inv_sample.bin: 300 bytes, byte i = (7 * i + 3) & 0xFF, so two 128-byte blocks and a partial one.
+            byte[] image = new byte[384];
+            for (int i = 0; i < 300; i++)
             {
                 image[i] = (byte)(7 * i + 3);
             }
@@ -27,13 +27,13 @@ namespace MotorControl.Tests.Loaders
                     "-tcp:address=127.0.0.1;port=" + emulator.Port, "-wrt", "inv_sample.bin");
 
                 Assert.True(result.ExitCode == 0, result.Output);
-                // The last block written: 64 little-endian words of bytes 128..255, then block number 1.
+                // The last block written: 64 little-endian words of bytes 256..299 and zeros, then block number 2.
                 ushort[] block = emulator.ReadRegisters(9100, 65);
                 for (int i = 0; i < 64; i++)
                 {
-                    Assert.Equal(image[128 + 2 * i] | (image[129 + 2 * i] << 8), block[i]);
+                    Assert.Equal(image[256 + 2 * i] | (image[257 + 2 * i] << 8), block[i]);
                 }
-                Assert.Equal(1, block[64]);
+                Assert.Equal(2, block[64]);
                 // 9168: erase was 9, flash inverter is 1 and comes last.
                 Assert.Equal(1, emulator.ReadRegister(9168));
             }
