@@ -122,7 +122,8 @@ namespace MotorControl.FirmwareUpdate
 
         /// <summary>
         /// Order matters: kernel, then inverter, then boot, with 1-second pauses; a stage with an
-        /// empty path is skipped. The finally always tears the connection down and reports
+        /// empty path is skipped, and a failed stage drops the connection, so the stages after it
+        /// fail without sending. The finally always tears the connection down and reports
         /// completion, even after a failure.
         /// </summary>
         public async Task UploadAll(CancellationToken token)
@@ -305,12 +306,13 @@ namespace MotorControl.FirmwareUpdate
                         {
                             // numBytesFile / 100 is zero for files under 100 bytes, so this
                             // division throws for them and the error is reported by the general
-                            // catch below.
+                            // catch below, which ends the upload.
                             await ProgressChanged(task, i / (numBytesFile / 100));
                         }
                         else
                         {
                             await OnNewMessageAsync("ERROR: Load failed:\n" + strResp);
+                            await StopUpload();
                             return;
                         }
 
@@ -327,6 +329,7 @@ namespace MotorControl.FirmwareUpdate
                 catch (Exception er)
                 {
                     await OnNewMessageAsync("ERROR: " + er.Message);
+                    await StopUpload();
                 }
             }, token);
         }

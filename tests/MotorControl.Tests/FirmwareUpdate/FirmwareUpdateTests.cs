@@ -133,6 +133,25 @@ namespace MotorControl.Tests.FirmwareUpdate
         }
 
         [Fact]
+        public void Upload_KernelFileMissing_SendsNoLaterStage()
+        {
+            using (Emulator emulator = new Emulator("1000"))
+            using (Child child = new Child())
+            using (WorkDir dir = new WorkDir().Write("inv.bin", new string('i', 150)).Write("cim.bin", new string('c', 300)))
+            {
+                Assert.True(child.Connect().Connected);
+                child.Send(FirmwareApi.UploadRequest(Path.Combine(dir.Path, "inv.bin"), Path.Combine(dir.Path, "missing.bin"), Path.Combine(dir.Path, "cim.bin")));
+                while (child.Next().Type != ChildProcessRequestType.Completed)
+                {
+                }
+
+                string received = emulator.Stop();
+                Assert.DoesNotContain("header=02", received);
+                Assert.DoesNotContain("boot byte", received);
+            }
+        }
+
+        [Fact]
         public void Quit_EndsTheProcessWithExitCode0()
         {
             using (Child child = new Child())
