@@ -245,8 +245,8 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
                         }
 
                         // Only the fields flagged above are rewritten, each to the shared minimum
-                        // truncated to an integer. The whole page then counts as valid without
-                        // checking again, even if other, non-speed fields were listed as invalid.
+                        // truncated to an integer. The page is then checked again, so other,
+                        // non-speed fields listed as invalid still stop the write.
                         if (overrideSpeedIssue)
                         {
                             if (invalidSpeeds[0])
@@ -270,7 +270,7 @@ namespace MotorControl.Commons.Views.Tabs.ParameterSettings
                                 OverrideSpeed = (decimal)(int)ConstantSpeed1Min;
                             }
 
-                            valid = true;
+                            valid = InvalidFields().Count == 0;
                         }
                     }
 
