@@ -59,9 +59,8 @@ namespace MotorControl.Infrastructure.Firmware
             _readerPipe = new AnonymousPipeServerStream(PipeDirection.In, HandleInheritability.Inheritable);
 
             _process = new Process();
-            // Relative path resolved against the current working directory, so launching from
-            // another folder fails to find the executable.
-            _process.StartInfo.FileName = @".\..\..\..\..\MotorControl.FirmwareUpdate\bin\Debug\netcoreapp3.1\MotorControl.FirmwareUpdate.exe";
+            // The child program stands beside this one, in the program's own folder.
+            _process.StartInfo.FileName = Path.Combine(AppContext.BaseDirectory, "MotorControl.FirmwareUpdate.exe");
             // The child receives the write pipe handle first and the read pipe handle second; its
             // side must read them in that order.
             _process.StartInfo.Arguments = _writerPipe.GetClientHandleAsString() + " " + _readerPipe.GetClientHandleAsString();
